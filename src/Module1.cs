@@ -1,0 +1,819 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Windows.Forms;
+using GameFontMaker;
+using Expr = GameFontMaker.TemplateProcessor.Expr;
+using ErrorExpr = GameFontMaker.TemplateProcessor.ErrorExpr;
+using ByteStreamExpr = GameFontMaker.TemplateProcessor.ByteStreamExpr;
+
+internal partial class Module1
+{
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static void delete(void* p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static void* @new(uint p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static uint strlen(sbyte* p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static int tolower(int p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static int isdigit(int p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static int isalnum(int p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static int isalpha(int p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int fseek(_iobuf* p0, int p1, int p2);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int ftell(_iobuf* p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int fputs(sbyte* p0, _iobuf* p1);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static uint fwrite(void* p0, uint p1, uint p2, _iobuf* p3);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static int isxdigit(int p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int fputc(int p0, _iobuf* p1);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int stricmp(sbyte* p0, sbyte* p1);
+
+	[DllImport("msvcr80.dll", EntryPoint = "strchr", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static sbyte* NativeStrchr(sbyte* p0, int p1);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int ferror(_iobuf* p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static sbyte* fgets(sbyte* p0, int p1, _iobuf* p2);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int fclose(_iobuf* p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static _iobuf* fopen(sbyte* p0, sbyte* p1);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static uint wcstombs(sbyte* p0, char* p1, uint p2);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int memcmp(void* p0, void* p1, uint p2);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int SetWorldTransform(HDC__* p0, tagXFORM* p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void cvs_MD5Final(byte* p0, cvs_MD5Context* p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void cvs_MD5Update(cvs_MD5Context* p0, byte* p1, uint p2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void cvs_MD5Init(cvs_MD5Context* p0);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int TextOutW(HDC__* p0, int p1, int p2, char* p3, int p4);
+
+	[DllImport("USER32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int FillRect(HDC__* p0, tagRECT* p1, HBRUSH__* p2);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int ModifyWorldTransform(HDC__* p0, tagXFORM* p1, uint p2);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int SetGraphicsMode(HDC__* p0, int p1);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int GetCharABCWidthsFloatW(HDC__* p0, uint p1, uint p2, _ABCFLOAT* p3);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int SetBkMode(HDC__* p0, int p1);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static uint SetTextColor(HDC__* p0, uint p1);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static HBRUSH__* CreateSolidBrush(uint p0);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int DeleteObject(void* p0);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static int GetTextMetricsW(HDC__* p0, tagTEXTMETRICW* p1);
+
+	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static void* SelectObject(HDC__* p0, void* p1);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public unsafe extern static void* memset(void* p0, int p1, uint p2);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static int isspace(int p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static double floor(double p0);
+
+	[DllImport("msvcr80.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+	public extern static double ceil(double p0);
+
+	/// <summary>
+	/// The exit code is always 0, however the form closes.
+	/// </summary>
+	[STAThread]
+	internal static int Main(string[] args)
+	{
+		int result = 0;
+		Application.EnableVisualStyles();
+		Application.SetCompatibleTextRenderingDefault(false);
+		Application.Run(new GameFontMakerForm());
+		return result;
+	}
+
+	/// <summary>
+	/// Rounds up through the double version. For example, 2.1f gives 3.0f and -2.1f gives -2.0f.
+	/// </summary>
+	internal static float ceilf(float _X)
+	{
+		float num = (float)ceil((double)_X);
+		return num;
+	}
+
+	internal static float ceil(float _X)
+	{
+		float result = ceilf(_X);
+		return result;
+	}
+
+	/// <summary>
+	/// Orders glyphs by their 16-byte Hash, with ties broken by CharCode. Characters with equal
+	/// hashes end up next to each other, lowest code first, and no two distinct codes ever compare
+	/// equal.
+	/// </summary>
+	internal unsafe static int CompareCharHash(void* va, void* vb)
+	{
+		int result;
+		SCharInfo* ptr = (SCharInfo*)va;
+		SCharInfo* ptr2 = (SCharInfo*)vb;
+		int num = memcmp(ptr->Hash, ptr2->Hash, 16u);
+		if (num != 0)
+		{
+			result = num;
+		}
+		else if (ptr->CharCode < ptr2->CharCode)
+		{
+			result = -1;
+		}
+		else if (ptr->CharCode > ptr2->CharCode)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Orders tallest first, then widest, then by ascending CharCode. For example, heights 20, 20,
+	/// 18 with widths 9, 12, 30 sort as (20,12), (20,9), (18,30).
+	/// </summary>
+	internal unsafe static int CompareCharSize(void* va, void* vb)
+	{
+		int result;
+		SCharInfo* ptr = (SCharInfo*)va;
+		SCharInfo* ptr2 = (SCharInfo*)vb;
+		if (ptr->Height > ptr2->Height)
+		{
+			result = -1;
+		}
+		else if (ptr->Height < ptr2->Height)
+		{
+			result = 1;
+		}
+		else if (ptr->Width > ptr2->Width)
+		{
+			result = -1;
+		}
+		else if (ptr->Width < ptr2->Width)
+		{
+			result = 1;
+		}
+		else if (ptr->CharCode < ptr2->CharCode)
+		{
+			result = -1;
+		}
+		else if (ptr->CharCode > ptr2->CharCode)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Ascending CharCode. It returns 0 only for the same code.
+	/// </summary>
+	internal unsafe static int CompareCharCode(void* va, void* vb)
+	{
+		int result;
+		SCharInfo* ptr = (SCharInfo*)va;
+		SCharInfo* ptr2 = (SCharInfo*)vb;
+		if (ptr->CharCode < ptr2->CharCode)
+		{
+			result = -1;
+		}
+		else if (ptr->CharCode > ptr2->CharCode)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return result;
+	}
+
+	internal unsafe static Expr TmplLineHeight(TemplateProcessor* pProc, List<Expr> args)
+	{
+		// Line height in output pixels is (tmAscent + tmDescent) * ScaleY. For example, (12 + 4) *
+		// 0.5 gives 8. tmInternalLeading is already inside ascent and descent, and external
+		// leading is left out.
+		Expr result = new Expr((double)(GetOutputData(&pProc->Data).TextMetrics->tmAscent + GetOutputData(&pProc->Data).TextMetrics->tmDescent) * (double)GetOutputData(&pProc->Data).ScaleY);
+		return result;
+	}
+
+	internal unsafe static Expr TmplExternalLeading(TemplateProcessor* pProc, List<Expr> args)
+	{
+		// Scaled the same way as the line height, so the two values can be added.
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).TextMetrics->tmExternalLeading * (double)GetOutputData(&pProc->Data).ScaleY);
+		return result;
+	}
+
+	internal unsafe static Expr TmplFirstChar(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).FirstChar);
+		return result;
+	}
+
+	/// <summary>
+	/// StartChar is another template name for FirstChar.
+	/// </summary>
+	internal unsafe static Expr TmplStartChar(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = TmplFirstChar(pProc, args);
+		return result;
+	}
+
+	/// <summary>
+	/// For FirstChar 32 this returns 33.
+	/// </summary>
+	internal unsafe static Expr TmplFirstCharPlusOne(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetOutputData(&pProc->Data).FirstChar + 1));
+		return result;
+	}
+
+	/// <summary>
+	/// Counts both ends of the range. For FirstChar 32 and LastChar 126 this gives 95, while
+	/// TmplCharRange gives 94.
+	/// </summary>
+	internal unsafe static Expr TmplCharCount(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetOutputData(&pProc->Data).LastChar - GetOutputData(&pProc->Data).FirstChar + 1));
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharRange(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetOutputData(&pProc->Data).LastChar - GetOutputData(&pProc->Data).FirstChar));
+		return result;
+	}
+
+	internal unsafe static Expr TmplLastChar(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).LastChar);
+		return result;
+	}
+
+	internal unsafe static Expr TmplFontName(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr(GetOutputData(&pProc->Data).Font.Name);
+		return result;
+	}
+
+	/// <summary>
+	/// Example output: "Arial 12 Bold Italic". The size is in points, and each style word appears
+	/// only when that style is set.
+	/// </summary>
+	internal unsafe static Expr TmplFontDescription(TemplateProcessor* pProc, List<Expr> args)
+	{
+		string text = null;
+		text = string.Format("{0} {1}", new object[2]
+		{
+			GetOutputData(&pProc->Data).Font.Name,
+			GetOutputData(&pProc->Data).Font.SizeInPoints
+		});
+		if (GetOutputData(&pProc->Data).Font.Bold)
+		{
+			text = text + " " + "Bold";
+		}
+		if (GetOutputData(&pProc->Data).Font.Italic)
+		{
+			text = text + " " + "Italic";
+		}
+		Expr result = new Expr(text);
+		return result;
+	}
+
+	internal unsafe static Expr TmplMaxCharWidth(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).MaxCharBitmapSizeX);
+		return result;
+	}
+
+	internal unsafe static Expr TmplMaxCharHeight(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).MaxCharBitmapSizeY);
+		return result;
+	}
+
+	/// <summary>
+	/// The argument is read as an integer character code. What comes back depends entirely on
+	/// CharInfo for that code.
+	/// </summary>
+	internal unsafe static SCharInfo* GetCharInfo(TemplateProcessor* pProc, Expr arg)
+	{
+		SCharInfo* result = GetOutputData(&pProc->Data).CharInfo(arg.GetIntVal());
+		return result;
+	}
+
+	/// <summary>
+	/// The argument is returned unchanged, so the template can write the code where a character
+	/// function is expected.
+	/// </summary>
+	internal unsafe static Expr TmplCharCode(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = args[0];
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharLeft(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Left);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharTop(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Top);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharWidth(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Width);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharHeight(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Height);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharAscent(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Ascent);
+		return result;
+	}
+
+	/// <summary>
+	/// Right and Bottom are one past the last pixel, so Right - Left equals Width.
+	/// </summary>
+	internal unsafe static Expr TmplCharRight(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Left + GetCharInfo(pProc, args[0])->Width));
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharBottom(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Top + GetCharInfo(pProc, args[0])->Height));
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharNorleRoWidth(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->NorleRoCharWidth);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharAlphaBlendWidth(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->AlphaBlendWidth);
+		return result;
+	}
+
+	/// <summary>
+	/// Texture coordinates are normalised by the sheet size. For example, Left 64 on a
+	/// 256-pixel-wide sheet gives U0 = 0.25.
+	/// </summary>
+	internal unsafe static Expr TmplCharU0(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Left / (double)GetOutputData(&pProc->Data).BitmapSizeX);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharV0(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Top / (double)GetOutputData(&pProc->Data).BitmapSizeY);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharUWidth(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Width / (double)GetOutputData(&pProc->Data).BitmapSizeX);
+		return result;
+	}
+
+	internal unsafe static Expr TmplCharVHeight(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Height / (double)GetOutputData(&pProc->Data).BitmapSizeY);
+		return result;
+	}
+
+	/// <summary>
+	/// The far edge is (Left + Width) / BitmapSizeX. For example, (64 + 16) / 256 gives 0.3125.
+	/// </summary>
+	internal unsafe static Expr TmplCharU1(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Left + GetCharInfo(pProc, args[0])->Width) / (double)GetOutputData(&pProc->Data).BitmapSizeX);
+		return result;
+	}
+
+	/// <summary>
+	/// Same as U1, but vertical: (Top + Height) / BitmapSizeY.
+	/// </summary>
+	internal unsafe static Expr TmplCharV1(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Top + GetCharInfo(pProc, args[0])->Height) / (double)GetOutputData(&pProc->Data).BitmapSizeY);
+		return result;
+	}
+
+	/// <summary>
+	/// A single byte needs no byte order. Any wider value is refused with an error until the
+	/// template has set #littleEndian or #bigEndian. Any order other than big is passed on as
+	/// little.
+	/// </summary>
+	internal unsafe static Expr MakeByteStream(TemplateProcessor* pProc, string func, byte* nativeData, int byteCount)
+	{
+		Expr result;
+		if (byteCount > 1 && pProc->ByteOrder == ByteOrderType.none)
+		{
+			result = new ErrorExpr(string.Format("Cannot use {0} without first setting byte order with #littleEndian or #bigEndian", func));
+		}
+		else
+		{
+			bool flag = pProc->ByteOrder == ByteOrderType.big;
+			result = new ByteStreamExpr(byteCount, nativeData, flag);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Each UTF-16 char is cast to byte, so only its low 8 bits are kept. For example, U+00E9
+	/// becomes 0xE9 and U+0141 becomes 0x41. The stream has no byte order because every element is
+	/// a single byte.
+	/// </summary>
+	internal unsafe static Expr TmplAsciiBytes(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr expr = null;
+		int length = args[0].StringVal.Length;
+		expr = new ByteStreamExpr(args[0].StringVal.Length, null, false);
+		int num = 0;
+		while (num < length)
+		{
+			expr.ByteData[num] = (byte)args[0].StringVal[num];
+			num++;
+		}
+		return expr;
+	}
+
+	/// <summary>
+	/// Like TmplAsciiBytes, with a terminating 0 appended. For example, "AB" becomes 41 42 00.
+	/// </summary>
+	internal unsafe static Expr TmplAsciiBytesZ(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr expr = null;
+		expr = TmplAsciiBytes(pProc, args);
+		expr.ByteData.Add(0);
+		return expr;
+	}
+
+	/// <summary>
+	/// On a tie, the second argument is returned.
+	/// </summary>
+	internal unsafe static Expr TmplMin(TemplateProcessor* pProc, List<Expr> args)
+	{
+		double b;
+		if (args[0].DoubleVal < args[1].DoubleVal)
+		{
+			b = args[0].DoubleVal;
+		}
+		else
+		{
+			b = args[1].DoubleVal;
+		}
+		Expr result = new Expr(b);
+		return result;
+	}
+
+	/// <summary>
+	/// On a tie, the second argument is returned.
+	/// </summary>
+	internal unsafe static Expr TmplMax(TemplateProcessor* pProc, List<Expr> args)
+	{
+		double b;
+		if (args[0].DoubleVal > args[1].DoubleVal)
+		{
+			b = args[0].DoubleVal;
+		}
+		else
+		{
+			b = args[1].DoubleVal;
+		}
+		Expr result = new Expr(b);
+		return result;
+	}
+
+	internal unsafe static Expr TmplStringLength(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)args[0].StringVal.Length);
+		return result;
+	}
+
+	internal unsafe static Expr TmplBitmapCount(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).Bitmaps.Count);
+		return result;
+	}
+
+	internal unsafe static Expr TmplBitmapWidth(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).BitmapSizeX);
+		return result;
+	}
+
+	internal unsafe static Expr TmplBitmapHeight(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetOutputData(&pProc->Data).BitmapSizeY);
+		return result;
+	}
+
+	internal unsafe static void CloseFiles(TemplateProcessor* pProc)
+	{
+		// Each handle is closed only if it was opened, so this can run after a failed open.
+		if (pProc->InputFile != null)
+		{
+			fclose(pProc->InputFile);
+		}
+		if (pProc->OutputFile != null)
+		{
+			fclose(pProc->OutputFile);
+		}
+	}
+
+	/// <summary>
+	/// Reads the next template line into LineBuffer and strips its newline. It returns null on
+	/// success and also at end of file, where EOF is set to 1. It returns a message only on a read
+	/// error, so callers must check EOF whenever the result is null.
+	/// </summary>
+	internal unsafe static string ReadLine(TemplateProcessor* pProc)
+	{
+		// The counter goes up before the read, so error messages name the line that was being
+		// read.
+		pProc->LineNum++;
+		string result;
+		// fgets stores at most 1023 characters plus the terminator in the 1024-byte buffer.
+		if (fgets(pProc->LineBuffer, 1024, pProc->InputFile) == null)
+		{
+			if (ferror(pProc->InputFile) != 0)
+			{
+				result = string.Format("I/O error reading input file near line {0}", pProc->LineNum);
+			}
+			else
+			{
+				pProc->EOF = 1;
+				result = null;
+			}
+		}
+		else
+		{
+			sbyte* ptr = strchr(pProc->LineBuffer, 10);
+			if (ptr != null)
+			{
+				*ptr = 0;
+			}
+			result = null;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Runs one template block, from the line after the current one up to a line that equals
+	/// endMarker ignoring case. It returns an error message or null. When lastIter is false, the
+	/// input is rewound to the block's start so the next iteration reads the same lines again.
+	/// </summary>
+	internal unsafe static string ProcessBlock(TemplateProcessor* pProc, sbyte* endMarker, [MarshalAs(UnmanagedType.U1)] bool lastIter)
+	{
+		// The opening line, its number and the file offset are saved before any reading because
+		// ReadLine overwrites LineBuffer and LineNum, and the rewind below needs all three.
+		string startLine = new string(pProc->LineBuffer);
+		int lineNum = pProc->LineNum;
+		int filePos = ftell(pProc->InputFile);
+		string text;
+		while (true)
+		{
+			text = ReadLine(pProc);
+			if (text != null)
+			{
+				return text;
+			}
+			// A null result with EOF set means the file ended before endMarker was found, so the
+			// block is unterminated.
+			if (pProc->EOF != 0)
+			{
+				return string.Format("Unexpected end of file looking for {0} to match {1} from line {2}", new string(endMarker), startLine, lineNum);
+			}
+			if (stricmp(pProc->LineBuffer, endMarker) == 0)
+			{
+				break;
+			}
+			// Lines inside the block go to ks. An error from a nested line stops the whole block
+			// at once.
+			text = ks(pProc);
+			if (text != null)
+			{
+				return text;
+			}
+		}
+		// The buffer, line number and offset are all restored together. Without the fseek, the
+		// next pass would continue after endMarker. Without the buffer and line number, error
+		// messages and nested blocks would see the end line instead of the opening one.
+		if (!lastIter)
+		{
+			it(pProc->LineBuffer, 1024, startLine);
+			pProc->LineNum = lineNum;
+			// An origin of 0 is SEEK_SET, so filePos is an absolute offset from the start of the
+			// file.
+			fseek(pProc->InputFile, filePos, 0);
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Keeps the managed COutputData alive and reachable from the native ag struct by storing a
+	/// GCHandle in its first four bytes. Every call must be paired with FreeOutputDataRoot, or the
+	/// object is never collected.
+	/// </summary>
+	internal unsafe static ag* InitOutputDataRoot(ag* pThis, COutputData data)
+	{
+		IntPtr intPtr = (IntPtr)GCHandle.Alloc(data);
+		*(int*)pThis = intPtr.ToInt32();
+		return pThis;
+	}
+
+	/// <summary>
+	/// Frees the handle and zeroes the slot. After this, GetOutputData on the same ag is invalid
+	/// until it is initialised again.
+	/// </summary>
+	[System.Diagnostics.DebuggerStepThrough]
+	internal unsafe static void FreeOutputDataRoot(ag* pThis)
+	{
+		IntPtr intPtr = new IntPtr(*(int*)pThis);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		gCHandle.Free();
+		*(int*)pThis = 0;
+	}
+
+	/// <summary>
+	/// Precondition: InitOutputDataRoot has run on pThis and FreeOutputDataRoot has not. Every Tmpl
+	/// function reaches its data through this call.
+	/// </summary>
+	internal unsafe static COutputData GetOutputData(ag* pThis)
+	{
+		COutputData result;
+		IntPtr intPtr = new IntPtr(*(int*)pThis);
+		GCHandle gCHandle = (GCHandle)intPtr;
+		result = (COutputData)gCHandle.Target;
+		return result;
+	}
+
+	internal unsafe static sbyte* strchr(sbyte* _Str, int _Ch)
+	{
+		sbyte* ptr = NativeStrchr(_Str, _Ch);
+		return ptr;
+	}
+
+	internal unsafe static int GetTextMetrics(HDC__* hdc, tagTEXTMETRICW* lptm)
+	{
+		int result = GetTextMetricsW(hdc, lptm);
+		return result;
+	}
+}
