@@ -121,17 +121,112 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe extern static int SetWorldTransform(HDC__* p0, tagXFORM* p1);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	/// <summary>
+	/// Pads the message with 0x80, zeros up to 56 bytes past a 64-byte boundary and its bit count,
+	/// then writes the 16-byte digest to p0 and clears the context.
+	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void cvs_MD5Final(byte* p0, cvs_MD5Context* p1);
+	public unsafe static void cvs_MD5Final(byte* p0, cvs_MD5Context* p1)
+	{
+		byte* pad = stackalloc byte[72];
+		memset(pad, 0, 72u);
+		uint bitsLow = p1->bits[0];
+		uint bitsHigh = p1->bits[1];
+		uint have = (bitsLow >> 3) & 63u;
+		pad[0] = 128;
+		for (int i = 0; i < 4; i++)
+		{
+			pad[64 + i] = (byte)(bitsLow >> (8 * i));
+			pad[68 + i] = (byte)(bitsHigh >> (8 * i));
+		}
+		cvs_MD5Update(p1, pad, (have < 56u) ? (56u - have) : (120u - have));
+		cvs_MD5Update(p1, pad + 64, 8u);
+		for (int i = 0; i < 16; i++)
+		{
+			p0[i] = (byte)(p1->buf[i / 4] >> (8 * (i % 4)));
+		}
+		memset(p1, 0, (uint)sizeof(cvs_MD5Context));
+	}
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void cvs_MD5Update(cvs_MD5Context* p0, byte* p1, uint p2);
+	public unsafe static void cvs_MD5Update(cvs_MD5Context* p0, byte* p1, uint p2)
+	{
+		uint bitsLow = p0->bits[0];
+		p0->bits[0] = bitsLow + (p2 << 3);
+		if (p0->bits[0] < bitsLow)
+		{
+			p0->bits[1]++;
+		}
+		p0->bits[1] += p2 >> 29;
+		uint have = (bitsLow >> 3) & 63u;
+		while (p2-- != 0)
+		{
+			p0->@in[have++] = *(p1++);
+			if (have == 64)
+			{
+				MD5Transform(p0->buf, p0->@in);
+				have = 0;
+			}
+		}
+	}
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void cvs_MD5Init(cvs_MD5Context* p0);
+	public unsafe static void cvs_MD5Init(cvs_MD5Context* p0)
+	{
+		memset(p0, 0, (uint)sizeof(cvs_MD5Context));
+		p0->buf[0] = 0x67452301u;
+		p0->buf[1] = 0xefcdab89u;
+		p0->buf[2] = 0x98badcfeu;
+		p0->buf[3] = 0x10325476u;
+	}
+
+	/// <summary>
+	/// MD5's additive constants, the integer part of 2^32 * |sin(i + 1)|, and its rotations.
+	/// </summary>
+	static readonly uint[] MD5Sines = MakeMD5Sines();
+	static readonly int[] MD5Shifts = { 7, 12, 17, 22, 5, 9, 14, 20, 4, 11, 16, 23, 6, 10, 15, 21 };
+
+	static uint[] MakeMD5Sines()
+	{
+		uint[] sines = new uint[64];
+		for (int i = 0; i < 64; i++)
+		{
+			sines[i] = (uint)(long)Math.Floor(Math.Abs(Math.Sin(i + 1)) * 4294967296.0);
+		}
+		return sines;
+	}
+
+	/// <summary>
+	/// Mixes one 64-byte block into the four state words: four rounds of sixteen steps.
+	/// </summary>
+	unsafe static void MD5Transform(uint* buf, byte* block)
+	{
+		uint* x = stackalloc uint[16];
+		for (int i = 0; i < 16; i++)
+		{
+			x[i] = (uint)(block[4 * i] | (block[4 * i + 1] << 8) | (block[4 * i + 2] << 16) | (block[4 * i + 3] << 24));
+		}
+		uint a = buf[0], b = buf[1], c = buf[2], d = buf[3];
+		for (int i = 0; i < 64; i++)
+		{
+			uint f;
+			int g;
+			if (i < 16) { f = (b & c) | (~b & d); g = i; }
+			else if (i < 32) { f = (d & b) | (~d & c); g = (5 * i + 1) & 15; }
+			else if (i < 48) { f = b ^ c ^ d; g = (3 * i + 5) & 15; }
+			else { f = c ^ (b | ~d); g = (7 * i) & 15; }
+			uint sum = a + f + MD5Sines[i] + x[g];
+			int shift = MD5Shifts[(i >> 4) * 4 + (i & 3)];
+			a = d;
+			d = c;
+			c = b;
+			b += (sum << shift) | (sum >> (32 - shift));
+		}
+		buf[0] += a;
+		buf[1] += b;
+		buf[2] += c;
+		buf[3] += d;
+	}
 
 	[DllImport("GDI32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -815,5 +910,445 @@ internal partial class Module1
 	{
 		int result = GetTextMetricsW(hdc, lptm);
 		return result;
+	}
+
+	internal unsafe static Expr TmplInt8(TemplateProcessor* pProc, List<Expr> args)
+	{
+		sbyte num = (sbyte)args[0].GetIntVal();
+		Expr result = MakeByteStream(pProc, "Int8", (byte*)&num, 1);
+		return result;
+	}
+
+	internal unsafe static Expr TmplUInt8(TemplateProcessor* pProc, List<Expr> args)
+	{
+		byte num = (byte)args[0].GetIntVal();
+		Expr result = MakeByteStream(pProc, "UInt8", &num, 1);
+		return result;
+	}
+
+	internal unsafe static Expr TmplInt16(TemplateProcessor* pProc, List<Expr> args)
+	{
+		short num = (short)args[0].GetIntVal();
+		Expr result = MakeByteStream(pProc, "Int16", (byte*)&num, 2);
+		return result;
+	}
+
+	internal unsafe static Expr TmplUInt16(TemplateProcessor* pProc, List<Expr> args)
+	{
+		ushort num = (ushort)args[0].GetIntVal();
+		Expr result = MakeByteStream(pProc, "UInt16", (byte*)&num, 2);
+		return result;
+	}
+
+	internal unsafe static Expr TmplInt32(TemplateProcessor* pProc, List<Expr> args)
+	{
+		int num = args[0].GetIntVal();
+		Expr result = MakeByteStream(pProc, "Int32", (byte*)&num, 4);
+		return result;
+	}
+
+	internal unsafe static Expr TmplUInt32(TemplateProcessor* pProc, List<Expr> args)
+	{
+		uint num = (uint)(long)Math.Floor(args[0].DoubleVal + 0.5);
+		Expr result = MakeByteStream(pProc, "UInt32", (byte*)&num, 4);
+		return result;
+	}
+
+	internal unsafe static Expr TmplFloat(TemplateProcessor* pProc, List<Expr> args)
+	{
+		float num = (float)args[0].DoubleVal;
+		Expr result = MakeByteStream(pProc, "Float", (byte*)&num, 4);
+		return result;
+	}
+
+	/// <summary>
+	/// The index of the bitmap that holds the character's cell, or -1 when it fits in none.
+	/// </summary>
+	internal unsafe static Expr TmplCharBitmapIndex(TemplateProcessor* pProc, List<Expr> args)
+	{
+		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->BitmapIndex);
+		return result;
+	}
+
+	internal unsafe delegate Expr TmplFunction(TemplateProcessor* pProc, List<Expr> args);
+
+	/// <summary>
+	/// The template's functions by name, ignoring case, with the number of arguments each takes.
+	/// </summary>
+	static readonly Dictionary<string, KeyValuePair<int, TmplFunction>> TmplFunctions = MakeTmplFunctions();
+
+	unsafe static Dictionary<string, KeyValuePair<int, TmplFunction>> MakeTmplFunctions()
+	{
+		Dictionary<string, KeyValuePair<int, TmplFunction>> table = new Dictionary<string, KeyValuePair<int, TmplFunction>>(StringComparer.OrdinalIgnoreCase);
+		TmplFunction[] noArgs = { TmplLineHeight, TmplExternalLeading, TmplFirstChar, TmplStartChar, TmplFirstCharPlusOne, TmplCharCount, TmplCharRange, TmplLastChar, TmplFontName, TmplFontDescription, TmplMaxCharWidth, TmplMaxCharHeight, TmplBitmapCount, TmplBitmapWidth, TmplBitmapHeight };
+		TmplFunction[] oneArg = { TmplCharCode, TmplCharLeft, TmplCharTop, TmplCharWidth, TmplCharHeight, TmplCharAscent, TmplCharRight, TmplCharBottom, TmplCharNorleRoWidth, TmplCharAlphaBlendWidth, TmplCharU0, TmplCharV0, TmplCharUWidth, TmplCharVHeight, TmplCharU1, TmplCharV1, TmplAsciiBytes, TmplAsciiBytesZ, TmplStringLength, TmplInt8, TmplUInt8, TmplInt16, TmplUInt16, TmplInt32, TmplUInt32, TmplFloat, TmplCharBitmapIndex };
+		TmplFunction[] twoArgs = { TmplMin, TmplMax };
+		TmplFunction[][] byArgCount = { noArgs, oneArg, twoArgs };
+		for (int argCount = 0; argCount < byArgCount.Length; argCount++)
+		{
+			foreach (TmplFunction function in byArgCount[argCount])
+			{
+				table.Add(function.Method.Name.Substring(4), new KeyValuePair<int, TmplFunction>(argCount, function));
+			}
+		}
+		return table;
+	}
+
+	/// <summary>
+	/// Copies src into the size-byte native buffer dest as multibyte text, always terminated.
+	/// </summary>
+	internal unsafe static void it(sbyte* dest, int size, string src)
+	{
+		fixed (char* ptr = src)
+		{
+			uint num = wcstombs(dest, ptr, (uint)(size - 1));
+			dest[(num < (uint)size) ? num : (uint)(size - 1)] = 0;
+		}
+	}
+
+	internal unsafe static _iobuf* OpenFile(string fileName, string mode)
+	{
+		sbyte* path = stackalloc sbyte[4096];
+		sbyte* modeText = stackalloc sbyte[8];
+		it(path, 4096, fileName);
+		it(modeText, 8, mode);
+		return fopen(path, modeText);
+	}
+
+	/// <summary>
+	/// Runs the template over Data into the output file. Returns null when the file is written,
+	/// else one message for the dialog.
+	/// </summary>
+	internal unsafe static string WriteOutputFile(COutputData Data, string templateFile, string outputFile, [MarshalAs(UnmanagedType.U1)] bool binary)
+	{
+		TemplateProcessor templateProcessor = default(TemplateProcessor);
+		TemplateProcessor* pProc = &templateProcessor;
+		pProc->Binary = binary;
+		InitOutputDataRoot(&pProc->Data, Data);
+		string text = null;
+		try
+		{
+			pProc->InputFile = OpenFile(templateFile, "r");
+			if (pProc->InputFile == null)
+			{
+				return string.Format("Cannot open template file {0}", templateFile);
+			}
+			pProc->OutputFile = OpenFile(outputFile, binary ? "wb" : "w");
+			if (pProc->OutputFile == null)
+			{
+				return string.Format("Cannot open output file {0}", outputFile);
+			}
+			while (text == null)
+			{
+				text = ReadLine(pProc);
+				if (text != null || pProc->EOF != 0)
+				{
+					break;
+				}
+				text = ks(pProc);
+			}
+			return text;
+		}
+		finally
+		{
+			CloseFiles(pProc);
+			FreeOutputDataRoot(&pProc->Data);
+		}
+	}
+
+	/// <summary>
+	/// Runs the template line in LineBuffer: a #directive, or a line of output. It returns an
+	/// error message naming the line, or null.
+	/// </summary>
+	internal unsafe static string ks(TemplateProcessor* pProc)
+	{
+		sbyte* ptr = pProc->LineBuffer;
+		string text = null;
+		if (*ptr == 35)
+		{
+			ptr++;
+			string directive = ParseName(ref ptr);
+			if (string.Equals(directive, "for", StringComparison.OrdinalIgnoreCase))
+			{
+				text = ProcessFor(pProc, ptr);
+			}
+			else if (pProc->Skip != 0)
+			{
+				text = null;
+			}
+			else if (string.Equals(directive, "littleEndian", StringComparison.OrdinalIgnoreCase) && EndOfLine(ptr))
+			{
+				pProc->ByteOrder = ByteOrderType.little;
+			}
+			else if (string.Equals(directive, "bigEndian", StringComparison.OrdinalIgnoreCase) && EndOfLine(ptr))
+			{
+				pProc->ByteOrder = ByteOrderType.big;
+			}
+			else
+			{
+				text = string.Format("Unknown directive {0}", new string(pProc->LineBuffer));
+			}
+		}
+		else if (pProc->Skip == 0)
+		{
+			text = OutputLine(pProc, ptr);
+		}
+		if (text != null && !text.StartsWith("Line "))
+		{
+			text = string.Format("Line {0}: {1}", pProc->LineNum, text);
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// "#for NAME = EXPR to EXPR": runs the lines up to #endfor once for each whole number in the
+	/// range, and reads past them unrun when the range is empty.
+	/// </summary>
+	unsafe static string ProcessFor(TemplateProcessor* pProc, sbyte* ptr)
+	{
+		sbyte* endMarker = stackalloc sbyte[8];
+		it(endMarker, 8, "#endfor");
+		if (pProc->Skip != 0)
+		{
+			return ProcessBlock(pProc, endMarker, true);
+		}
+		SkipSpaces(ref ptr);
+		string name = ParseName(ref ptr);
+		SkipSpaces(ref ptr);
+		if (name == null || *ptr != 61)
+		{
+			return "Expected #for NAME = FIRST to LAST";
+		}
+		ptr++;
+		Expr first = ParseExpr(pProc, ref ptr);
+		SkipSpaces(ref ptr);
+		if (!string.Equals(ParseName(ref ptr), "to", StringComparison.OrdinalIgnoreCase))
+		{
+			return first ? "Expected #for NAME = FIRST to LAST" : first.StringVal;
+		}
+		Expr last = ParseExpr(pProc, ref ptr);
+		if (!last)
+		{
+			return last.StringVal;
+		}
+		if (first.dataType != EDataType.eDouble || last.dataType != EDataType.eDouble)
+		{
+			return "The range of #for must be numbers";
+		}
+		if (!EndOfLine(ptr))
+		{
+			return string.Format("Unexpected text after #for: {0}", new string(ptr));
+		}
+		SLoopVariable loop = default(SLoopVariable);
+		it(loop.Name, 64, name);
+		loop.Outer = pProc->Loops;
+		pProc->Loops = &loop;
+		string text = null;
+		int firstValue = first.GetIntVal();
+		int lastValue = last.GetIntVal();
+		if (firstValue > lastValue)
+		{
+			pProc->Skip++;
+			text = ProcessBlock(pProc, endMarker, true);
+			pProc->Skip--;
+		}
+		for (int i = firstValue; i <= lastValue && text == null; i++)
+		{
+			loop.Value = i;
+			text = ProcessBlock(pProc, endMarker, i == lastValue);
+		}
+		pProc->Loops = loop.Outer;
+		return text;
+	}
+
+	/// <summary>
+	/// Text mode writes the line with each ${expression} replaced by its value, then a newline.
+	/// Binary mode writes only the bytes of the line's ${...} values.
+	/// </summary>
+	unsafe static string OutputLine(TemplateProcessor* pProc, sbyte* ptr)
+	{
+		System.Text.StringBuilder line = new System.Text.StringBuilder();
+		List<byte> bytes = new List<byte>();
+		sbyte* start = ptr;
+		while (*ptr != 0)
+		{
+			if (*ptr != 36 || ptr[1] != 123)
+			{
+				ptr++;
+				continue;
+			}
+			line.Append(new string(start, 0, (int)(ptr - start)));
+			ptr += 2;
+			Expr expr = ParseExpr(pProc, ref ptr);
+			if (!expr)
+			{
+				return expr.StringVal;
+			}
+			SkipSpaces(ref ptr);
+			if (*ptr != 125)
+			{
+				return (*ptr == 0) ? "Unclosed ${" : string.Format("Unexpected text in ${{...}}: {0}", new string(ptr));
+			}
+			start = ++ptr;
+			if (pProc->Binary != (expr.dataType == EDataType.eByteStream))
+			{
+				return pProc->Binary ? "Binary mode writes only byte streams" : "A byte stream cannot be written in text mode";
+			}
+			if (expr.dataType == EDataType.eByteStream)
+			{
+				bytes.AddRange(expr.ByteData);
+			}
+			else if (expr.dataType == EDataType.eString)
+			{
+				line.Append(expr.StringVal);
+			}
+			else
+			{
+				line.Append(expr.DoubleVal.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			}
+		}
+		line.Append(new string(start, 0, (int)(ptr - start)));
+		if (pProc->Binary)
+		{
+			byte[] array = bytes.ToArray();
+			fixed (byte* data = array)
+			{
+				fwrite(data, 1u, (uint)array.Length, pProc->OutputFile);
+			}
+		}
+		else
+		{
+			string text = line.ToString();
+			int size = text.Length * 3 + 1;
+			sbyte* buffer = (sbyte*)@new((uint)size);
+			it(buffer, size, text);
+			fputs(buffer, pProc->OutputFile);
+			fputc(10, pProc->OutputFile);
+			delete(buffer);
+		}
+		return null;
+	}
+
+	unsafe static void SkipSpaces(ref sbyte* ptr)
+	{
+		while (*ptr != 0 && isspace(*ptr) != 0)
+		{
+			ptr++;
+		}
+	}
+
+	unsafe static bool EndOfLine(sbyte* ptr)
+	{
+		SkipSpaces(ref ptr);
+		return *ptr == 0;
+	}
+
+	/// <summary>
+	/// A name of letters, digits and underscores that does not start with a digit, or null.
+	/// </summary>
+	unsafe static string ParseName(ref sbyte* ptr)
+	{
+		sbyte* start = ptr;
+		if (isalpha(*ptr) == 0 && *ptr != 95)
+		{
+			return null;
+		}
+		while (isalnum(*ptr) != 0 || *ptr == 95)
+		{
+			ptr++;
+		}
+		return new string(start, 0, (int)(ptr - start));
+	}
+
+	/// <summary>
+	/// A number (12, 0.5, 0x1F), a "string", a loop variable, or a function with its arguments in
+	/// parentheses; an ErrorExpr when the text is none of these.
+	/// </summary>
+	unsafe static Expr ParseExpr(TemplateProcessor* pProc, ref sbyte* ptr)
+	{
+		SkipSpaces(ref ptr);
+		sbyte* start = ptr;
+		if (*ptr == 48 && tolower(ptr[1]) == 120 && isxdigit(ptr[2]) != 0)
+		{
+			ptr += 2;
+			long value = 0;
+			for (; isxdigit(*ptr) != 0; ptr++)
+			{
+				value = value * 16 + ((isdigit(*ptr) != 0) ? (*ptr - 48) : (tolower(*ptr) - 97 + 10));
+			}
+			return new Expr((double)value);
+		}
+		if (isdigit(*ptr) != 0 || (*ptr == 46 && isdigit(ptr[1]) != 0))
+		{
+			while (isdigit(*ptr) != 0 || *ptr == 46)
+			{
+				ptr++;
+			}
+			string number = new string(start, 0, (int)(ptr - start));
+			double value;
+			if (!double.TryParse(number, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out value))
+			{
+				return new ErrorExpr(string.Format("Bad number {0}", number));
+			}
+			return new Expr(value);
+		}
+		if (*ptr == 34)
+		{
+			sbyte* end = strchr(ptr + 1, 34);
+			if (end == null)
+			{
+				return new ErrorExpr("Unclosed string");
+			}
+			ptr = end + 1;
+			return new Expr(new string(start, 1, (int)(end - start) - 1));
+		}
+		string name = ParseName(ref ptr);
+		if (name == null)
+		{
+			return new ErrorExpr((*ptr == 0) ? "Missing expression" : string.Format("Unexpected text {0}", new string(ptr)));
+		}
+		for (SLoopVariable* loop = pProc->Loops; loop != null; loop = loop->Outer)
+		{
+			if (string.Equals(new string(loop->Name), name, StringComparison.OrdinalIgnoreCase))
+			{
+				return new Expr((double)loop->Value);
+			}
+		}
+		KeyValuePair<int, TmplFunction> function;
+		if (!TmplFunctions.TryGetValue(name, out function))
+		{
+			return new ErrorExpr(string.Format("Unknown name {0}", name));
+		}
+		List<Expr> args = new List<Expr>();
+		SkipSpaces(ref ptr);
+		if (*ptr == 40)
+		{
+			ptr++;
+			SkipSpaces(ref ptr);
+			while (*ptr != 41)
+			{
+				Expr arg = ParseExpr(pProc, ref ptr);
+				if (!arg)
+				{
+					return arg;
+				}
+				args.Add(arg);
+				SkipSpaces(ref ptr);
+				if (*ptr == 44)
+				{
+					ptr++;
+				}
+				else if (*ptr != 41)
+				{
+					return new ErrorExpr(string.Format("Expected , or ) in the arguments of {0}", name));
+				}
+			}
+			ptr++;
+		}
+		if (args.Count != function.Key)
+		{
+			return new ErrorExpr(string.Format("{0} takes {1} argument(s), not {2}", name, function.Key, args.Count));
+		}
+		return function.Value(pProc, args);
 	}
 }

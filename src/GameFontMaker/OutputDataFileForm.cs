@@ -257,7 +257,7 @@ namespace GameFontMaker
 				string ErrorString = null;
 				// Returns null on success and an error message otherwise, so a null result is the
 				// only signal that the file was written.
-				ErrorString = C.WriteOutputFile(Data, templateFilenameTextBox.Text, outputFilenameTextBox.Text, BinaryRadio.Checked);
+				ErrorString = Module1.WriteOutputFile(Data, templateFilenameTextBox.Text, outputFilenameTextBox.Text, BinaryRadio.Checked);
 
 				if (ErrorString != null)
 				{
