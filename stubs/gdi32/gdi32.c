@@ -2,7 +2,8 @@
  * Stand-in for the GDI32.dll and USER32.dll functions that src/Module1.cs imports, for Mono
  * off Windows; it is not Windows' GDI. Under Mono, Graphics.GetHdc hands out libgdiplus'
  * GpGraphics* and Font.ToHfont its GpFont*, so each function here hands its work on to
- * libgdiplus' flat API, with fontconfig for a font's character range. It also holds
+ * libgdiplus' flat API, with fontconfig for a font's characters: as in GDI, a character that
+ * the font lacks is drawn and measured as the font's default one. It also holds
  * wcstombs16, which the program's App.config maps msvcr80's wcstombs to, since the program
  * passes 16-bit wchar_t strings where libc reads 32-bit ones.
  */
@@ -113,6 +114,77 @@ static GpStringFormat *typographic (void)
 	return format;
 }
 
+/* The first and last code of a charset, capped at 0xFFFF. */
+static void char_range (FcCharSet *charset, uint16_t *first, uint16_t *last)
+{
+	FcChar32 map[FC_CHARSET_MAP_SIZE], next, page, c;
+	int found = 0;
+	*first = *last = 0;
+	if (!charset)
+		return;
+	for (page = FcCharSetFirstPage (charset, map, &next); page != FC_CHARSET_DONE; page = FcCharSetNextPage (charset, map, &next)) {
+		for (c = 0; c < FC_CHARSET_MAP_SIZE * 32; c++) {
+			if (map[c / 32] & (1u << (c % 32))) {
+				if (!found) { *first = page + c > 0xFFFF ? 0xFFFF : page + c; found = 1; }
+				*last = page + c > 0xFFFF ? 0xFFFF : page + c;
+			}
+		}
+	}
+}
+
+/* The charset of the font that fontconfig gives for a family, kept by family name. */
+typedef struct Charset { char name[128]; FcCharSet *charset; uint16_t first, last; struct Charset *next; } Charset;
+static Charset *charsets;
+
+static Charset *charset_of (GpFont *font)
+{
+	GpFontFamily *family;
+	uint16_t name16[33];
+	char name[128];
+	Charset *c;
+	FcPattern *pattern, *match;
+	FcCharSet *charset;
+	FcResult result;
+
+	if (!font || GdipGetFamily (font, &family) != 0)
+		return NULL;
+	memset (name16, 0, sizeof (name16));
+	memset (name, 0, sizeof (name));
+	GdipGetFamilyName (family, name16, 0);
+	GdipDeleteFontFamily (family);
+	wcstombs16 (name, name16, sizeof (name) - 1);
+	for (c = charsets; c; c = c->next)
+		if (strcmp (c->name, name) == 0)
+			return c;
+
+	c = calloc (1, sizeof (Charset));
+	strcpy (c->name, name);
+	pattern = FcPatternBuild (NULL, FC_FAMILY, FcTypeString, name, (char *) 0);
+	FcConfigSubstitute (NULL, pattern, FcMatchPattern);
+	FcDefaultSubstitute (pattern);
+	match = FcFontMatch (NULL, pattern, &result);
+	if (match && FcPatternGetCharSet (match, FC_CHARSET, 0, &charset) == FcResultMatch)
+		c->charset = FcCharSetCopy (charset);
+	if (match) FcPatternDestroy (match);
+	FcPatternDestroy (pattern);
+	char_range (c->charset, &c->first, &c->last);
+	c->next = charsets;
+	charsets = c;
+	return c;
+}
+
+/*
+ * GDI draws and measures a font's default character for one that the font lacks, where
+ * libgdiplus would fall back to another font; the default character here is the font's first.
+ */
+static uint16_t drawn_char (DC *dc, uint16_t ch)
+{
+	Charset *c = charset_of (dc->font);
+	if (!c || !c->charset || FcCharSetHasChar (c->charset, ch))
+		return ch;
+	return c->first;
+}
+
 void *SelectObject (GpGraphics *hdc, void *object)
 {
 	DC *dc = dc_of (hdc);
@@ -209,9 +281,13 @@ int TextOutW (GpGraphics *hdc, int x, int y, const uint16_t *text, int length)
 	DC *dc = dc_of (hdc);
 	RectF at = { (float) x, (float) y, 0, 0 };
 	GpBrush *brush;
-	int status, out = unbusy (hdc);
+	uint16_t *drawn = malloc ((length + 1) * sizeof (uint16_t));
+	int i, status, out = unbusy (hdc);
+	for (i = 0; i < length; i++)
+		drawn[i] = drawn_char (dc, text[i]);
 	GdipCreateSolidFill (argb_of (dc->textColor), &brush);
-	status = GdipDrawString (hdc, text, length, dc->font, &at, typographic (), brush);
+	status = GdipDrawString (hdc, drawn, length, dc->font, &at, typographic (), brush);
+	free (drawn);
 	GdipDeleteBrush (brush);
 	busy (hdc, out);
 	return status == 0;
@@ -224,7 +300,7 @@ int GetCharABCWidthsFloatW (GpGraphics *hdc, uint32_t first, uint32_t last, ABCF
 	uint32_t c;
 	int status = 0, out = unbusy (hdc);
 	for (c = first; c <= last && status == 0; c++, widths++) {
-		uint16_t ch = (uint16_t) c;
+		uint16_t ch = drawn_char (dc, (uint16_t) c);
 		box.Width = 0;
 		status = GdipMeasureString (hdc, &ch, 1, dc->font, &at, typographic (), &box, NULL, NULL);
 		widths->abcfA = 0;
@@ -235,47 +311,11 @@ int GetCharABCWidthsFloatW (GpGraphics *hdc, uint32_t first, uint32_t last, ABCF
 	return status == 0;
 }
 
-/* The first and last code in the charset of the font that fontconfig gives for the family. */
-static void char_range (const GpFontFamily *family, TEXTMETRICW *tm)
-{
-	uint16_t name16[33];
-	char name[128];
-	int i;
-	FcPattern *pattern, *match;
-	FcCharSet *charset;
-	FcResult result;
-	FcChar32 map[FC_CHARSET_MAP_SIZE], next, page, first = 0, last = 0;
-	int found = 0;
-
-	memset (name16, 0, sizeof (name16));
-	memset (name, 0, sizeof (name));
-	GdipGetFamilyName (family, name16, 0);
-	wcstombs16 (name, name16, sizeof (name) - 1);
-
-	pattern = FcPatternBuild (NULL, FC_FAMILY, FcTypeString, name, (char *) 0);
-	FcConfigSubstitute (NULL, pattern, FcMatchPattern);
-	FcDefaultSubstitute (pattern);
-	match = FcFontMatch (NULL, pattern, &result);
-	if (match && FcPatternGetCharSet (match, FC_CHARSET, 0, &charset) == FcResultMatch) {
-		for (page = FcCharSetFirstPage (charset, map, &next); page != FC_CHARSET_DONE; page = FcCharSetNextPage (charset, map, &next)) {
-			for (i = 0; i < FC_CHARSET_MAP_SIZE * 32; i++) {
-				if (map[i / 32] & (1u << (i % 32))) {
-					if (!found) { first = page + i; found = 1; }
-					last = page + i;
-				}
-			}
-		}
-	}
-	tm->tmFirstChar = first > 0xFFFF ? 0xFFFF : first;
-	tm->tmLastChar = last > 0xFFFF ? 0xFFFF : last;
-	if (match) FcPatternDestroy (match);
-	FcPatternDestroy (pattern);
-}
-
 int GetTextMetricsW (GpGraphics *hdc, TEXTMETRICW *tm)
 {
 	DC *dc = dc_of (hdc);
 	GpFontFamily *family;
+	Charset *charset;
 	int style, unit, out;
 	float size, dpi = 96, px;
 	uint16_t ascent, descent, em, spacing;
@@ -311,7 +351,11 @@ int GetTextMetricsW (GpGraphics *hdc, TEXTMETRICW *tm)
 	if (tm->tmExternalLeading < 0) tm->tmExternalLeading = 0;
 	tm->tmWeight = (style & 1) ? 700 : 400;
 	tm->tmItalic = (style & 2) ? 1 : 0;
-	char_range (family, tm);
+	charset = charset_of (dc->font);
+	if (charset) {
+		tm->tmFirstChar = tm->tmDefaultChar = charset->first;
+		tm->tmLastChar = charset->last;
+	}
 	GdipDeleteFontFamily (family);
 	return 1;
 }
