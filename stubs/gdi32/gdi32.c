@@ -10,9 +10,10 @@
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
+#include <math.h>
 #include <fontconfig/fontconfig.h>
 
-typedef void GpGraphics, GpFont, GpFontFamily, GpBrush, GpMatrix, GpStringFormat;
+typedef void GpGraphics, GpFont, GpFontFamily, GpBrush, GpMatrix, GpStringFormat, GpPath;
 typedef struct { float X, Y, Width, Height; } RectF;
 typedef struct { float eM11, eM12, eM21, eM22, eDx, eDy; } XFORM;
 typedef struct { int32_t left, top, right, bottom; } RECT;
@@ -52,6 +53,10 @@ int GdipCloneStringFormat (const GpStringFormat *, GpStringFormat **);
 int GdipSetStringFormatFlags (GpStringFormat *, int);
 int GdipDeleteStringFormat (GpStringFormat *);
 int GdipGetDC (GpGraphics *, void **);
+int GdipCreatePath (int, GpPath **);
+int GdipAddPathString (GpPath *, const uint16_t *, int, const GpFontFamily *, int, float, const RectF *, const GpStringFormat *);
+int GdipGetPathWorldBounds (GpPath *, RectF *, const GpMatrix *, const void *);
+int GdipDeletePath (GpPath *);
 int GdipReleaseDC (GpGraphics *, void *);
 
 size_t wcstombs16 (char *dst, const uint16_t *src, size_t n);
@@ -185,6 +190,25 @@ static uint16_t drawn_char (DC *dc, uint16_t ch)
 	return c->first;
 }
 
+/* The font's em size in pixels at the graphics' resolution. */
+static float em_pixels (GpGraphics *hdc, GpFont *font)
+{
+	int unit, out;
+	float size, dpi = 96;
+	GdipGetFontSize (font, &size);
+	GdipGetFontUnit (font, &unit);
+	out = unbusy (hdc);
+	GdipGetDpiY (hdc, &dpi);
+	busy (hdc, out);
+	switch (unit) {
+	case 3: return size * dpi / 72;      /* UnitPoint */
+	case 4: return size * dpi;           /* UnitInch */
+	case 5: return size * dpi / 300;     /* UnitDocument */
+	case 6: return size * dpi / 25.4f;   /* UnitMillimeter */
+	default: return size;                /* UnitWorld, UnitPixel */
+	}
+}
+
 void *SelectObject (GpGraphics *hdc, void *object)
 {
 	DC *dc = dc_of (hdc);
@@ -279,7 +303,8 @@ int ModifyWorldTransform (GpGraphics *hdc, const XFORM *x, uint32_t mode)
 int TextOutW (GpGraphics *hdc, int x, int y, const uint16_t *text, int length)
 {
 	DC *dc = dc_of (hdc);
-	RectF at = { (float) x, (float) y, 0, 0 };
+	/* libgdiplus draws antialiased text half a pixel right and down of where its outline is. */
+	RectF at = { x - 0.5f, y - 0.5f, 0, 0 };
 	GpBrush *brush;
 	uint16_t *drawn = malloc ((length + 1) * sizeof (uint16_t));
 	int i, status, out = unbusy (hdc);
@@ -293,21 +318,39 @@ int TextOutW (GpGraphics *hdc, int x, int y, const uint16_t *text, int length)
 	return status == 0;
 }
 
+/*
+ * B is the width of the character's ink and A how far right of the pen it starts, both from
+ * the bounds of its outline; A + B + C is its advance, GdipMeasureString's typographic width.
+ */
 int GetCharABCWidthsFloatW (GpGraphics *hdc, uint32_t first, uint32_t last, ABCFLOAT *widths)
 {
 	DC *dc = dc_of (hdc);
-	RectF at = { 0, 0, 0, 0 }, box;
+	RectF at = { 0, 0, 0, 0 }, box, ink;
+	GpFontFamily *family;
+	GpPath *path;
 	uint32_t c;
-	int status = 0, out = unbusy (hdc);
-	for (c = first; c <= last && status == 0; c++, widths++) {
+	int style, status;
+	float px;
+	if (!dc->font || GdipGetFamily (dc->font, &family) != 0)
+		return 0;
+	GdipGetFontStyle (dc->font, &style);
+	px = em_pixels (hdc, dc->font);
+	int out = unbusy (hdc);
+	for (c = first, status = 0; c <= last && status == 0; c++, widths++) {
 		uint16_t ch = drawn_char (dc, (uint16_t) c);
 		box.Width = 0;
+		ink.X = ink.Width = 0;
 		status = GdipMeasureString (hdc, &ch, 1, dc->font, &at, typographic (), &box, NULL, NULL);
-		widths->abcfA = 0;
-		widths->abcfB = box.Width;
-		widths->abcfC = 0;
+		GdipCreatePath (0, &path);
+		GdipAddPathString (path, &ch, 1, family, style, px, &at, typographic ());
+		GdipGetPathWorldBounds (path, &ink, NULL, NULL);
+		GdipDeletePath (path);
+		widths->abcfA = ink.Width > 0 ? ink.X : 0;
+		widths->abcfB = ink.Width > 0 ? ink.Width : 0;
+		widths->abcfC = box.Width - widths->abcfA - widths->abcfB;
 	}
 	busy (hdc, out);
+	GdipDeleteFontFamily (family);
 	return status == 0;
 }
 
@@ -316,34 +359,23 @@ int GetTextMetricsW (GpGraphics *hdc, TEXTMETRICW *tm)
 	DC *dc = dc_of (hdc);
 	GpFontFamily *family;
 	Charset *charset;
-	int style, unit, out;
-	float size, dpi = 96, px;
+	int style;
+	float px;
 	uint16_t ascent, descent, em, spacing;
 
 	memset (tm, 0, sizeof (*tm));
 	if (!dc->font || GdipGetFamily (dc->font, &family) != 0)
 		return 0;
 	GdipGetFontStyle (dc->font, &style);
-	GdipGetFontSize (dc->font, &size);
-	GdipGetFontUnit (dc->font, &unit);
-	out = unbusy (hdc);
-	GdipGetDpiY (hdc, &dpi);
-	busy (hdc, out);
-	switch (unit) {
-	case 3: px = size * dpi / 72; break;      /* UnitPoint */
-	case 4: px = size * dpi; break;           /* UnitInch */
-	case 5: px = size * dpi / 300; break;     /* UnitDocument */
-	case 6: px = size * dpi / 25.4f; break;   /* UnitMillimeter */
-	default: px = size; break;                /* UnitWorld, UnitPixel */
-	}
+	px = em_pixels (hdc, dc->font);
 	GdipGetCellAscent (family, style, &ascent);
 	GdipGetCellDescent (family, style, &descent);
 	GdipGetEmHeight (family, style, &em);
 	GdipGetLineSpacing (family, style, &spacing);
 	if (em == 0) em = 1;
 
-	tm->tmAscent = (int32_t) (ascent * px / em + 0.5f);
-	tm->tmDescent = (int32_t) (descent * px / em + 0.5f);
+	tm->tmAscent = (int32_t) ceilf (ascent * px / em);
+	tm->tmDescent = (int32_t) ceilf (descent * px / em);
 	tm->tmHeight = tm->tmAscent + tm->tmDescent;
 	tm->tmInternalLeading = tm->tmHeight - (int32_t) (px + 0.5f);
 	tm->tmExternalLeading = (int32_t) (spacing * px / em + 0.5f) - tm->tmHeight;
