@@ -1047,7 +1047,8 @@ internal partial class Module1
 				}
 				text = ks(pProc);
 			}
-			return text;
+			// LineNum is still that of the line that failed, however deep in its loops.
+			return (text == null) ? null : string.Format("Line {0}: {1}", pProc->LineNum, text);
 		}
 		finally
 		{
@@ -1058,7 +1059,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// Runs the template line in LineBuffer: a #directive, or a line of output. It returns an
-	/// error message naming the line, or null.
+	/// error message or null.
 	/// </summary>
 	internal unsafe static string ks(TemplateProcessor* pProc)
 	{
@@ -1092,10 +1093,6 @@ internal partial class Module1
 		else if (pProc->Skip == 0)
 		{
 			text = OutputLine(pProc, ptr);
-		}
-		if (text != null && !text.StartsWith("Line "))
-		{
-			text = string.Format("Line {0}: {1}", pProc->LineNum, text);
 		}
 		return text;
 	}
