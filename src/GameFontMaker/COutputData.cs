@@ -47,7 +47,8 @@ namespace GameFontMaker
             Clear();
             // Clear runs first because it resets the character range as well as freeing the layout
             // records.
-            unsafe { Module1.delete(TextMetrics); }
+            // Nulled, as in Clear, so a second Dispose frees nothing again.
+            unsafe { Module1.delete(TextMetrics); TextMetrics = null; }
         }
 
         public void Dispose()

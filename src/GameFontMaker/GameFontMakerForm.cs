@@ -332,6 +332,7 @@ namespace GameFontMaker
                         filename = outputBitmapFilename;
 
                     bmp.Save(filename, ImageFormat.Bmp);
+                    bmp.Dispose();
                 }
             }
         }
@@ -360,6 +361,7 @@ namespace GameFontMaker
             templateFilename     = OutputDataFileForm.templateFilenameTextBox. Text;
             outputDataFilename   = OutputDataFileForm.outputFilenameTextBox. Text;
             bBinaryMode          = OutputDataFileForm.BinaryRadio. Checked;
+            OutputDataFileForm.Dispose();
         }
 
         //--------------------------------------------
@@ -412,7 +414,10 @@ namespace GameFontMaker
                 f = BasicPreviewErrorFont;
             }
 
+            // The font it replaces is disposed, but for the error font, which is kept.
+            Font oldFont = CachedOutput.Font;
             CachedOutput.SetFont(f);
+            if (oldFont != null && oldFont != BasicPreviewErrorFont) oldFont.Dispose();
         }
 
         private void FontPropertiesChanged(object sender, EventArgs e)
@@ -626,6 +631,7 @@ namespace GameFontMaker
         void UpdateBasicPreview()
         {
             Exception e = null;
+            Font oldFont = PreviewTextLabel.Font;
 
             ++ WritingControls;
                 try
@@ -641,6 +647,8 @@ namespace GameFontMaker
                     PreviewTextLabel.Font = BasicPreviewErrorFont;
                     PreviewTextLabel.Text = "ERROR: " + e.Message;
                 }
+                // The font it replaces is disposed, but for the error font, which is kept.
+                if (oldFont != BasicPreviewErrorFont) oldFont.Dispose();
             -- WritingControls;
         }
 
@@ -1211,7 +1219,7 @@ namespace GameFontMaker
             this.BackColorAlphaNumericUpDown.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.BackColorAlphaNumericUpDown.Location = new System.Drawing.Point(130, 109);
             this.BackColorAlphaNumericUpDown.Maximum = new decimal(new int[] {
-            0,
+            255,
             0,
             0,
             0});

@@ -96,6 +96,10 @@ public unsafe class AtlasTests
         Assert.Single(tooSmall.Bitmaps);
         Assert.Equal(0, tooSmall.FilledBitmapCount);
         Assert.Equal(-1, tooSmall.CharInfo(65)->BitmapIndex);
+
+        // A second Dispose frees no native block again.
+        tooSmall.Dispose();
+        tooSmall.Dispose();
     }
 
     [Fact]
