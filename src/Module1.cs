@@ -840,9 +840,9 @@ internal partial class Module1
 			{
 				break;
 			}
-			// Lines inside the block go to ks. An error from a nested line stops the whole block
-			// at once.
-			text = ks(pProc);
+			// Lines inside the block go to ProcessLine. An error from a nested line stops the whole
+			// block at once.
+			text = ProcessLine(pProc);
 			if (text != null)
 			{
 				return text;
@@ -853,7 +853,7 @@ internal partial class Module1
 		// messages and nested blocks would see the end line instead of the opening one.
 		if (!lastIter)
 		{
-			it(pProc->LineBuffer, 1024, startLine);
+			CopyToNative(pProc->LineBuffer, 1024, startLine);
 			pProc->LineNum = lineNum;
 			// An origin of 0 is SEEK_SET, so filePos is an absolute offset from the start of the
 			// file.
@@ -863,38 +863,38 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Keeps the managed COutputData alive and reachable from the native ag struct by storing a
-	/// GCHandle in its first four bytes. Every call must be paired with FreeOutputDataRoot, or the
+	/// Keeps the managed COutputData alive and reachable from the native OutputDataRoot struct by
+	/// storing a GCHandle in its Handle. Every call must be paired with FreeOutputDataRoot, or the
 	/// object is never collected.
 	/// </summary>
-	internal unsafe static ag* InitOutputDataRoot(ag* pThis, COutputData data)
+	internal unsafe static OutputDataRoot* InitOutputDataRoot(OutputDataRoot* pThis, COutputData data)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(data);
-		*(int*)pThis = intPtr.ToInt32();
+		pThis->Handle = intPtr.ToInt32();
 		return pThis;
 	}
 
 	/// <summary>
-	/// Frees the handle and zeroes the slot. After this, GetOutputData on the same ag is invalid
-	/// until it is initialised again.
+	/// Frees the handle and zeroes the slot. After this, GetOutputData on the same OutputDataRoot is
+	/// invalid until it is initialised again.
 	/// </summary>
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void FreeOutputDataRoot(ag* pThis)
+	internal unsafe static void FreeOutputDataRoot(OutputDataRoot* pThis)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)pThis);
+		IntPtr intPtr = new IntPtr(pThis->Handle);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		gCHandle.Free();
-		*(int*)pThis = 0;
+		pThis->Handle = 0;
 	}
 
 	/// <summary>
 	/// Precondition: InitOutputDataRoot has run on pThis and FreeOutputDataRoot has not. Every Tmpl
 	/// function reaches its data through this call.
 	/// </summary>
-	internal unsafe static COutputData GetOutputData(ag* pThis)
+	internal unsafe static COutputData GetOutputData(OutputDataRoot* pThis)
 	{
 		COutputData result;
-		IntPtr intPtr = new IntPtr(*(int*)pThis);
+		IntPtr intPtr = new IntPtr(pThis->Handle);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		result = (COutputData)gCHandle.Target;
 		return result;
@@ -997,7 +997,7 @@ internal partial class Module1
 	/// <summary>
 	/// Copies src into the size-byte native buffer dest as multibyte text, always terminated.
 	/// </summary>
-	internal unsafe static void it(sbyte* dest, int size, string src)
+	internal unsafe static void CopyToNative(sbyte* dest, int size, string src)
 	{
 		fixed (char* ptr = src)
 		{
@@ -1010,8 +1010,8 @@ internal partial class Module1
 	{
 		sbyte* path = stackalloc sbyte[4096];
 		sbyte* modeText = stackalloc sbyte[8];
-		it(path, 4096, fileName);
-		it(modeText, 8, mode);
+		CopyToNative(path, 4096, fileName);
+		CopyToNative(modeText, 8, mode);
 		return fopen(path, modeText);
 	}
 
@@ -1045,7 +1045,7 @@ internal partial class Module1
 				{
 					break;
 				}
-				text = ks(pProc);
+				text = ProcessLine(pProc);
 			}
 			// LineNum is still that of the line that failed, however deep in its loops.
 			return (text == null) ? null : string.Format("Line {0}: {1}", pProc->LineNum, text);
@@ -1061,7 +1061,7 @@ internal partial class Module1
 	/// Runs the template line in LineBuffer: a #directive, or a line of output. It returns an
 	/// error message or null.
 	/// </summary>
-	internal unsafe static string ks(TemplateProcessor* pProc)
+	internal unsafe static string ProcessLine(TemplateProcessor* pProc)
 	{
 		sbyte* ptr = pProc->LineBuffer;
 		string text = null;
@@ -1104,7 +1104,7 @@ internal partial class Module1
 	unsafe static string ProcessFor(TemplateProcessor* pProc, sbyte* ptr)
 	{
 		sbyte* endMarker = stackalloc sbyte[8];
-		it(endMarker, 8, "#endfor");
+		CopyToNative(endMarker, 8, "#endfor");
 		if (pProc->Skip != 0)
 		{
 			return ProcessBlock(pProc, endMarker, true);
@@ -1137,7 +1137,7 @@ internal partial class Module1
 			return string.Format("Unexpected text after #for: {0}", new string(ptr));
 		}
 		SLoopVariable loop = default(SLoopVariable);
-		it(loop.Name, 64, name);
+		CopyToNative(loop.Name, 64, name);
 		loop.Outer = pProc->Loops;
 		pProc->Loops = &loop;
 		string text = null;
@@ -1218,7 +1218,7 @@ internal partial class Module1
 			string text = line.ToString();
 			int size = text.Length * 3 + 1;
 			sbyte* buffer = (sbyte*)@new((uint)size);
-			it(buffer, size, text);
+			CopyToNative(buffer, size, text);
 			fputs(buffer, pProc->OutputFile);
 			fputc(10, pProc->OutputFile);
 			delete(buffer);

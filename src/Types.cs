@@ -87,11 +87,10 @@ namespace GameFontMaker
 	}
 
 	/// <summary>
-	/// Roots a COutputData for native code: InitOutputDataRoot writes a GCHandle into its first
-	/// four bytes.
+	/// Roots a COutputData for native code: InitOutputDataRoot writes a GCHandle into Handle.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
-	public struct ag
+	public struct OutputDataRoot
 	{
 		public int Handle;
 	}
@@ -118,7 +117,7 @@ namespace GameFontMaker
 	}
 
 	/// <summary>
-	/// A #for loop variable, kept on the stack of the ks call that runs the loop.
+	/// A #for loop variable, kept on the stack of the ProcessLine call that runs the loop.
 	/// </summary>
 	public unsafe struct SLoopVariable
 	{
@@ -129,7 +128,7 @@ namespace GameFontMaker
 
 	internal unsafe partial struct TemplateProcessor
 	{
-		public ag Data;
+		public OutputDataRoot Data;
 		public ByteOrderType ByteOrder;
 		public _iobuf* InputFile;
 		public _iobuf* OutputFile;
