@@ -38,11 +38,11 @@ namespace GameFontMaker
         {
             CharInfoList = null;
             FilledBitmapCount = 0;
-            // The metrics block is allocated once here and freed only by Finalize.
+            // The metrics block is allocated once here and freed only by FreeNativeMemory.
             TextMetrics = (tagTEXTMETRICW*)Module1.@new((uint)sizeof(tagTEXTMETRICW));
         }
 
-        void Finalize()
+        void FreeNativeMemory()
         {
             Clear();
             // Clear runs first because it resets the character range as well as freeing the layout
@@ -61,7 +61,7 @@ namespace GameFontMaker
         {
             if (disposing)
             {
-                Finalize();
+                FreeNativeMemory();
             }
         }
 

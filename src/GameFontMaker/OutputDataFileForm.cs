@@ -43,7 +43,7 @@ namespace GameFontMaker
 			}
 		}
 
-		void Finalize()
+		void DisposeComponents()
 		{
 			if (components != null) { components.Dispose(); }
 		}
@@ -281,7 +281,7 @@ namespace GameFontMaker
 			{
 				// The finally still releases the form's window resources if disposing the
 				// components throws.
-				try { Finalize(); }
+				try { DisposeComponents(); }
 				finally { base.Dispose(true); }
 			}
 			else
