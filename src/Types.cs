@@ -96,8 +96,8 @@ namespace GameFontMaker
 	}
 
 	/// <summary>
-	/// One character of the atlas. SharedCharCode, at byte offset 60, is the code of the
-	/// character whose cell it shares (its own when no other draws the same).
+	/// One character of the atlas. SharedCharCode is the code of the character whose cell it
+	/// shares (its own when no other draws the same).
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
 	public unsafe struct SCharInfo

@@ -14,8 +14,6 @@ using WSize = System.Drawing.Size;
 
 using FontFamilies = System.Collections.Generic.List<System.Drawing.FontFamily>;
 
-using UINT16 = System.UInt16;
-
 using INT = System.Int32;
 
 #endregion
@@ -545,13 +543,8 @@ namespace GameFontMaker
 
                 if (CharacterRangeAutoCheckBox.CheckState == CheckState.Checked)
                 {
-                    // font_first and font_last are read as 16-bit values at fixed byte offsets in
-                    // the metrics block.
-                    int font_first = * (UINT16 *)((byte *) CachedOutput.TextMetrics + 44);
-                    int font_last  = * (UINT16 *)((byte *) CachedOutput.TextMetrics + 46);
-
-                    FirstChar = font_first;
-                    LastChar  = font_last;
+                    FirstChar = CachedOutput.TextMetrics->tmFirstChar;
+                    LastChar  = CachedOutput.TextMetrics->tmLastChar;
                 }
                 else
                 {
@@ -588,7 +581,7 @@ namespace GameFontMaker
                 {
                     // Trim off the blank characters from the end of the range.
                     while (CachedOutput.LastChar > CachedOutput.FirstChar + 1
-                        && *(INT *) ((byte *) CachedOutput.CharInfo(CachedOutput.LastChar) + 60) == CachedOutput.FirstChar)
+                        && CachedOutput.CharInfo(CachedOutput.LastChar)->SharedCharCode == CachedOutput.FirstChar)
                     {
                        -- CachedOutput.LastChar;
                     }
