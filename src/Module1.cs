@@ -309,11 +309,10 @@ internal partial class Module1
 	[STAThread]
 	internal static int Main(string[] args)
 	{
-		int result = 0;
 		Application.EnableVisualStyles();
 		Application.SetCompatibleTextRenderingDefault(false);
 		Application.Run(new GameFontMakerForm());
-		return result;
+		return 0;
 	}
 
 	/// <summary>
@@ -321,14 +320,12 @@ internal partial class Module1
 	/// </summary>
 	internal static float ceilf(float _X)
 	{
-		float num = (float)ceil((double)_X);
-		return num;
+		return (float)ceil((double)_X);
 	}
 
 	internal static float ceil(float _X)
 	{
-		float result = ceilf(_X);
-		return result;
+		return ceilf(_X);
 	}
 
 	/// <summary>
@@ -429,21 +426,18 @@ internal partial class Module1
 		// Line height in output pixels is (tmAscent + tmDescent) * ScaleY. For example, (12 + 4) *
 		// 0.5 gives 8. tmInternalLeading is already inside ascent and descent, and external
 		// leading is left out.
-		Expr result = new Expr((double)(GetOutputData(&pProc->Data).TextMetrics->tmAscent + GetOutputData(&pProc->Data).TextMetrics->tmDescent) * (double)GetOutputData(&pProc->Data).ScaleY);
-		return result;
+		return new Expr((double)(GetOutputData(&pProc->Data).TextMetrics->tmAscent + GetOutputData(&pProc->Data).TextMetrics->tmDescent) * (double)GetOutputData(&pProc->Data).ScaleY);
 	}
 
 	internal unsafe static Expr TmplExternalLeading(TemplateProcessor* pProc, List<Expr> args)
 	{
 		// Scaled the same way as the line height, so the two values can be added.
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).TextMetrics->tmExternalLeading * (double)GetOutputData(&pProc->Data).ScaleY);
-		return result;
+		return new Expr((double)GetOutputData(&pProc->Data).TextMetrics->tmExternalLeading * (double)GetOutputData(&pProc->Data).ScaleY);
 	}
 
 	internal unsafe static Expr TmplFirstChar(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).FirstChar);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).FirstChar);
 	}
 
 	/// <summary>
@@ -451,8 +445,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplStartChar(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = TmplFirstChar(pProc, args);
-		return result;
+		return TmplFirstChar(pProc, args);
 	}
 
 	/// <summary>
@@ -460,8 +453,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplFirstCharPlusOne(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetOutputData(&pProc->Data).FirstChar + 1));
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).FirstChar + 1);
 	}
 
 	/// <summary>
@@ -470,26 +462,22 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharCount(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetOutputData(&pProc->Data).LastChar - GetOutputData(&pProc->Data).FirstChar + 1));
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).LastChar - GetOutputData(&pProc->Data).FirstChar + 1);
 	}
 
 	internal unsafe static Expr TmplCharRange(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetOutputData(&pProc->Data).LastChar - GetOutputData(&pProc->Data).FirstChar));
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).LastChar - GetOutputData(&pProc->Data).FirstChar);
 	}
 
 	internal unsafe static Expr TmplLastChar(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).LastChar);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).LastChar);
 	}
 
 	internal unsafe static Expr TmplFontName(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr(GetOutputData(&pProc->Data).Font.Name);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).Font.Name);
 	}
 
 	/// <summary>
@@ -498,34 +486,26 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplFontDescription(TemplateProcessor* pProc, List<Expr> args)
 	{
-		string text = null;
-		text = string.Format("{0} {1}", new object[2]
-		{
-			GetOutputData(&pProc->Data).Font.Name,
-			GetOutputData(&pProc->Data).Font.SizeInPoints
-		});
+		string text = string.Format("{0} {1}", GetOutputData(&pProc->Data).Font.Name, GetOutputData(&pProc->Data).Font.SizeInPoints);
 		if (GetOutputData(&pProc->Data).Font.Bold)
 		{
-			text = text + " " + "Bold";
+			text = text + " Bold";
 		}
 		if (GetOutputData(&pProc->Data).Font.Italic)
 		{
-			text = text + " " + "Italic";
+			text = text + " Italic";
 		}
-		Expr result = new Expr(text);
-		return result;
+		return new Expr(text);
 	}
 
 	internal unsafe static Expr TmplMaxCharWidth(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).MaxCharBitmapSizeX);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).MaxCharBitmapSizeX);
 	}
 
 	internal unsafe static Expr TmplMaxCharHeight(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).MaxCharBitmapSizeY);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).MaxCharBitmapSizeY);
 	}
 
 	/// <summary>
@@ -544,38 +524,32 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharCode(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = args[0];
-		return result;
+		return args[0];
 	}
 
 	internal unsafe static Expr TmplCharLeft(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Left);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Left);
 	}
 
 	internal unsafe static Expr TmplCharTop(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Top);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Top);
 	}
 
 	internal unsafe static Expr TmplCharWidth(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Width);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Width);
 	}
 
 	internal unsafe static Expr TmplCharHeight(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Height);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Height);
 	}
 
 	internal unsafe static Expr TmplCharAscent(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Ascent);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Ascent);
 	}
 
 	/// <summary>
@@ -583,26 +557,22 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharRight(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Left + GetCharInfo(pProc, args[0])->Width));
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Left + GetCharInfo(pProc, args[0])->Width);
 	}
 
 	internal unsafe static Expr TmplCharBottom(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Top + GetCharInfo(pProc, args[0])->Height));
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->Top + GetCharInfo(pProc, args[0])->Height);
 	}
 
 	internal unsafe static Expr TmplCharNorleRoWidth(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->NorleRoCharWidth);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->NorleRoCharWidth);
 	}
 
 	internal unsafe static Expr TmplCharAlphaBlendWidth(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->AlphaBlendWidth);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->AlphaBlendWidth);
 	}
 
 	/// <summary>
@@ -611,26 +581,22 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharU0(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Left / (double)GetOutputData(&pProc->Data).BitmapSizeX);
-		return result;
+		return new Expr((double)GetCharInfo(pProc, args[0])->Left / (double)GetOutputData(&pProc->Data).BitmapSizeX);
 	}
 
 	internal unsafe static Expr TmplCharV0(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Top / (double)GetOutputData(&pProc->Data).BitmapSizeY);
-		return result;
+		return new Expr((double)GetCharInfo(pProc, args[0])->Top / (double)GetOutputData(&pProc->Data).BitmapSizeY);
 	}
 
 	internal unsafe static Expr TmplCharUWidth(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Width / (double)GetOutputData(&pProc->Data).BitmapSizeX);
-		return result;
+		return new Expr((double)GetCharInfo(pProc, args[0])->Width / (double)GetOutputData(&pProc->Data).BitmapSizeX);
 	}
 
 	internal unsafe static Expr TmplCharVHeight(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->Height / (double)GetOutputData(&pProc->Data).BitmapSizeY);
-		return result;
+		return new Expr((double)GetCharInfo(pProc, args[0])->Height / (double)GetOutputData(&pProc->Data).BitmapSizeY);
 	}
 
 	/// <summary>
@@ -638,8 +604,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharU1(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Left + GetCharInfo(pProc, args[0])->Width) / (double)GetOutputData(&pProc->Data).BitmapSizeX);
-		return result;
+		return new Expr((double)(GetCharInfo(pProc, args[0])->Left + GetCharInfo(pProc, args[0])->Width) / (double)GetOutputData(&pProc->Data).BitmapSizeX);
 	}
 
 	/// <summary>
@@ -647,8 +612,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharV1(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)(GetCharInfo(pProc, args[0])->Top + GetCharInfo(pProc, args[0])->Height) / (double)GetOutputData(&pProc->Data).BitmapSizeY);
-		return result;
+		return new Expr((double)(GetCharInfo(pProc, args[0])->Top + GetCharInfo(pProc, args[0])->Height) / (double)GetOutputData(&pProc->Data).BitmapSizeY);
 	}
 
 	/// <summary>
@@ -665,8 +629,7 @@ internal partial class Module1
 		}
 		else
 		{
-			bool flag = pProc->ByteOrder == ByteOrderType.big;
-			result = new ByteStreamExpr(byteCount, nativeData, flag);
+			result = new ByteStreamExpr(byteCount, nativeData, pProc->ByteOrder == ByteOrderType.big);
 		}
 		return result;
 	}
@@ -678,9 +641,8 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplAsciiBytes(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr expr = null;
 		int length = args[0].StringVal.Length;
-		expr = new ByteStreamExpr(args[0].StringVal.Length, null, false);
+		Expr expr = new ByteStreamExpr(length, null, false);
 		int num = 0;
 		while (num < length)
 		{
@@ -695,8 +657,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplAsciiBytesZ(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr expr = null;
-		expr = TmplAsciiBytes(pProc, args);
+		Expr expr = TmplAsciiBytes(pProc, args);
 		expr.ByteData.Add(0);
 		return expr;
 	}
@@ -715,8 +676,7 @@ internal partial class Module1
 		{
 			b = args[1].DoubleVal;
 		}
-		Expr result = new Expr(b);
-		return result;
+		return new Expr(b);
 	}
 
 	/// <summary>
@@ -733,32 +693,27 @@ internal partial class Module1
 		{
 			b = args[1].DoubleVal;
 		}
-		Expr result = new Expr(b);
-		return result;
+		return new Expr(b);
 	}
 
 	internal unsafe static Expr TmplStringLength(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)args[0].StringVal.Length);
-		return result;
+		return new Expr(args[0].StringVal.Length);
 	}
 
 	internal unsafe static Expr TmplBitmapCount(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).Bitmaps.Count);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).Bitmaps.Count);
 	}
 
 	internal unsafe static Expr TmplBitmapWidth(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).BitmapSizeX);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).BitmapSizeX);
 	}
 
 	internal unsafe static Expr TmplBitmapHeight(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetOutputData(&pProc->Data).BitmapSizeY);
-		return result;
+		return new Expr(GetOutputData(&pProc->Data).BitmapSizeY);
 	}
 
 	internal unsafe static void CloseFiles(TemplateProcessor* pProc)
@@ -893,72 +848,61 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static COutputData GetOutputData(OutputDataRoot* pThis)
 	{
-		COutputData result;
 		IntPtr intPtr = new IntPtr(pThis->Handle);
 		GCHandle gCHandle = (GCHandle)intPtr;
-		result = (COutputData)gCHandle.Target;
-		return result;
+		return (COutputData)gCHandle.Target;
 	}
 
 	internal unsafe static sbyte* strchr(sbyte* _Str, int _Ch)
 	{
-		sbyte* ptr = NativeStrchr(_Str, _Ch);
-		return ptr;
+		return NativeStrchr(_Str, _Ch);
 	}
 
 	internal unsafe static int GetTextMetrics(HDC__* hdc, tagTEXTMETRICW* lptm)
 	{
-		int result = GetTextMetricsW(hdc, lptm);
-		return result;
+		return GetTextMetricsW(hdc, lptm);
 	}
 
 	internal unsafe static Expr TmplInt8(TemplateProcessor* pProc, List<Expr> args)
 	{
 		sbyte num = (sbyte)args[0].GetIntVal();
-		Expr result = MakeByteStream(pProc, "Int8", (byte*)&num, 1);
-		return result;
+		return MakeByteStream(pProc, "Int8", (byte*)&num, 1);
 	}
 
 	internal unsafe static Expr TmplUInt8(TemplateProcessor* pProc, List<Expr> args)
 	{
 		byte num = (byte)args[0].GetIntVal();
-		Expr result = MakeByteStream(pProc, "UInt8", &num, 1);
-		return result;
+		return MakeByteStream(pProc, "UInt8", &num, 1);
 	}
 
 	internal unsafe static Expr TmplInt16(TemplateProcessor* pProc, List<Expr> args)
 	{
 		short num = (short)args[0].GetIntVal();
-		Expr result = MakeByteStream(pProc, "Int16", (byte*)&num, 2);
-		return result;
+		return MakeByteStream(pProc, "Int16", (byte*)&num, 2);
 	}
 
 	internal unsafe static Expr TmplUInt16(TemplateProcessor* pProc, List<Expr> args)
 	{
 		ushort num = (ushort)args[0].GetIntVal();
-		Expr result = MakeByteStream(pProc, "UInt16", (byte*)&num, 2);
-		return result;
+		return MakeByteStream(pProc, "UInt16", (byte*)&num, 2);
 	}
 
 	internal unsafe static Expr TmplInt32(TemplateProcessor* pProc, List<Expr> args)
 	{
 		int num = args[0].GetIntVal();
-		Expr result = MakeByteStream(pProc, "Int32", (byte*)&num, 4);
-		return result;
+		return MakeByteStream(pProc, "Int32", (byte*)&num, 4);
 	}
 
 	internal unsafe static Expr TmplUInt32(TemplateProcessor* pProc, List<Expr> args)
 	{
 		uint num = (uint)(long)Math.Floor(args[0].DoubleVal + 0.5);
-		Expr result = MakeByteStream(pProc, "UInt32", (byte*)&num, 4);
-		return result;
+		return MakeByteStream(pProc, "UInt32", (byte*)&num, 4);
 	}
 
 	internal unsafe static Expr TmplFloat(TemplateProcessor* pProc, List<Expr> args)
 	{
 		float num = (float)args[0].DoubleVal;
-		Expr result = MakeByteStream(pProc, "Float", (byte*)&num, 4);
-		return result;
+		return MakeByteStream(pProc, "Float", (byte*)&num, 4);
 	}
 
 	/// <summary>
@@ -966,8 +910,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplCharBitmapIndex(TemplateProcessor* pProc, List<Expr> args)
 	{
-		Expr result = new Expr((double)GetCharInfo(pProc, args[0])->BitmapIndex);
-		return result;
+		return new Expr(GetCharInfo(pProc, args[0])->BitmapIndex);
 	}
 
 	internal unsafe delegate Expr TmplFunction(TemplateProcessor* pProc, List<Expr> args);
@@ -1273,7 +1216,7 @@ internal partial class Module1
 			{
 				value = value * 16 + ((isdigit(*ptr) != 0) ? (*ptr - 48) : (tolower(*ptr) - 97 + 10));
 			}
-			return new Expr((double)value);
+			return new Expr(value);
 		}
 		if (isdigit(*ptr) != 0 || (*ptr == 46 && isdigit(ptr[1]) != 0))
 		{
@@ -1308,7 +1251,7 @@ internal partial class Module1
 		{
 			if (string.Equals(new string(loop->Name), name, StringComparison.OrdinalIgnoreCase))
 			{
-				return new Expr((double)loop->Value);
+				return new Expr(loop->Value);
 			}
 		}
 		KeyValuePair<int, TmplFunction> function;
