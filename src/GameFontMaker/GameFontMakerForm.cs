@@ -53,7 +53,7 @@ namespace GameFontMaker
         private System.Windows.Forms.NumericUpDown BitmapSizeYUpDown;
         private System.Windows.Forms.NumericUpDown BitmapSizeXUpDown;
         private System.Windows.Forms.NumericUpDown BitmapCountUpDown;
-        private System.Windows.Forms.SplitContainer splitContainer1;
+        private System.Windows.Forms.SplitContainer MainSplitContainer;
         private System.Windows.Forms.Button SaveBitmapsButton;
         private System.Windows.Forms.GroupBox CharacterRangeGroupBox;
         private System.Windows.Forms.Label FirstCharacterLabel;
@@ -97,10 +97,10 @@ namespace GameFontMaker
         private System.Windows.Forms.NumericUpDown ForeColorBlueNumericUpDown;
         private System.Windows.Forms.Label AlphaColorLabel;
         private System.Windows.Forms.Label BlueColorLabel;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label ColorBackLabel;
         private System.Windows.Forms.Label ColorForeLabel;
         private System.Windows.Forms.CheckBox AllowReorderCheckBox;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label AllowReorderDescriptionLabel;
 
         #endregion
 
@@ -763,7 +763,7 @@ namespace GameFontMaker
             this.BitmapSizeYUpDown = new System.Windows.Forms.NumericUpDown();
             this.BitmapSizeXUpDown = new System.Windows.Forms.NumericUpDown();
             this.BitmapCountUpDown = new System.Windows.Forms.NumericUpDown();
-            this.splitContainer1 = new System.Windows.Forms.SplitContainer();
+            this.MainSplitContainer = new System.Windows.Forms.SplitContainer();
             this.SettingsGroupBox = new System.Windows.Forms.GroupBox();
             this.SettingsTabControl = new System.Windows.Forms.TabControl();
             this.AppearanceTabPage = new System.Windows.Forms.TabPage();
@@ -779,7 +779,7 @@ namespace GameFontMaker
             this.BackColorRedNumericUpDown = new System.Windows.Forms.NumericUpDown();
             this.ColorGreenLabel = new System.Windows.Forms.Label();
             this.ForeColorRedNumericUpDown = new System.Windows.Forms.NumericUpDown();
-            this.label1 = new System.Windows.Forms.Label();
+            this.ColorBackLabel = new System.Windows.Forms.Label();
             this.ColorForeLabel = new System.Windows.Forms.Label();
             this.ColorRedLabel = new System.Windows.Forms.Label();
             this.ScaleGroupBox = new System.Windows.Forms.GroupBox();
@@ -802,7 +802,7 @@ namespace GameFontMaker
             this.BitmapTabPage = new System.Windows.Forms.TabPage();
             this.AllowReorderCheckBox = new System.Windows.Forms.CheckBox();
             this.GutterDescriptionLabel = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.AllowReorderDescriptionLabel = new System.Windows.Forms.Label();
             this.MarginDescriptionLabel = new System.Windows.Forms.Label();
             this.GutterLabel = new System.Windows.Forms.Label();
             this.MarginLabel = new System.Windows.Forms.Label();
@@ -819,9 +819,9 @@ namespace GameFontMaker
             ((System.ComponentModel.ISupportInitialize)(this.BitmapSizeYUpDown)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.BitmapSizeXUpDown)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.BitmapCountUpDown)).BeginInit();
-            this.splitContainer1.Panel1.SuspendLayout();
-            this.splitContainer1.Panel2.SuspendLayout();
-            this.splitContainer1.SuspendLayout();
+            this.MainSplitContainer.Panel1.SuspendLayout();
+            this.MainSplitContainer.Panel2.SuspendLayout();
+            this.MainSplitContainer.SuspendLayout();
             this.SettingsGroupBox.SuspendLayout();
             this.SettingsTabControl.SuspendLayout();
             this.AppearanceTabPage.SuspendLayout();
@@ -1121,27 +1121,27 @@ namespace GameFontMaker
             0});
             this.BitmapCountUpDown.ValueChanged += new System.EventHandler(this.BitmapsCountChanged);
             // 
-            // splitContainer1
+            // MainSplitContainer
             // 
-            this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.splitContainer1.Location = new System.Drawing.Point(0, 0);
-            this.splitContainer1.Name = "splitContainer1";
-            this.splitContainer1.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            this.MainSplitContainer.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.MainSplitContainer.Location = new System.Drawing.Point(0, 0);
+            this.MainSplitContainer.Name = "MainSplitContainer";
+            this.MainSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
             // 
-            // splitContainer1.Panel1
+            // MainSplitContainer.Panel1
             // 
-            this.splitContainer1.Panel1.Controls.Add(this.SettingsGroupBox);
-            this.splitContainer1.Panel1.Controls.Add(this.SaveDataFileButton);
-            this.splitContainer1.Panel1.Controls.Add(this.SaveBitmapsButton);
-            this.splitContainer1.Panel1MinSize = 293;
+            this.MainSplitContainer.Panel1.Controls.Add(this.SettingsGroupBox);
+            this.MainSplitContainer.Panel1.Controls.Add(this.SaveDataFileButton);
+            this.MainSplitContainer.Panel1.Controls.Add(this.SaveBitmapsButton);
+            this.MainSplitContainer.Panel1MinSize = 293;
             // 
-            // splitContainer1.Panel2
+            // MainSplitContainer.Panel2
             // 
-            this.splitContainer1.Panel2.Controls.Add(this.PreviewGroupBox);
-            this.splitContainer1.Panel2MinSize = 150;
-            this.splitContainer1.Size = new System.Drawing.Size(492, 637);
-            this.splitContainer1.SplitterDistance = 322;
-            this.splitContainer1.TabIndex = 1;
+            this.MainSplitContainer.Panel2.Controls.Add(this.PreviewGroupBox);
+            this.MainSplitContainer.Panel2MinSize = 150;
+            this.MainSplitContainer.Size = new System.Drawing.Size(492, 637);
+            this.MainSplitContainer.SplitterDistance = 322;
+            this.MainSplitContainer.TabIndex = 1;
             // 
             // SettingsGroupBox
             // 
@@ -1197,7 +1197,7 @@ namespace GameFontMaker
             this.ColorsGroupBox.Controls.Add(this.BackColorRedNumericUpDown);
             this.ColorsGroupBox.Controls.Add(this.ColorGreenLabel);
             this.ColorsGroupBox.Controls.Add(this.ForeColorRedNumericUpDown);
-            this.ColorsGroupBox.Controls.Add(this.label1);
+            this.ColorsGroupBox.Controls.Add(this.ColorBackLabel);
             this.ColorsGroupBox.Controls.Add(this.ColorForeLabel);
             this.ColorsGroupBox.Controls.Add(this.ColorRedLabel);
             this.ColorsGroupBox.Location = new System.Drawing.Point(270, 87);
@@ -1381,14 +1381,14 @@ namespace GameFontMaker
             0});
             this.ForeColorRedNumericUpDown.ValueChanged += new System.EventHandler(this.FontPropertiesChanged);
             // 
-            // label1
+            // ColorBackLabel
             // 
-            this.label1.Location = new System.Drawing.Point(130, 16);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(57, 13);
-            this.label1.TabIndex = 9;
-            this.label1.Text = "Backgnd";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.ColorBackLabel.Location = new System.Drawing.Point(130, 16);
+            this.ColorBackLabel.Name = "ColorBackLabel";
+            this.ColorBackLabel.Size = new System.Drawing.Size(57, 13);
+            this.ColorBackLabel.TabIndex = 9;
+            this.ColorBackLabel.Text = "Backgnd";
+            this.ColorBackLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // ColorForeLabel
             // 
@@ -1666,7 +1666,7 @@ namespace GameFontMaker
             // 
             this.BitmapTabPage.Controls.Add(this.AllowReorderCheckBox);
             this.BitmapTabPage.Controls.Add(this.GutterDescriptionLabel);
-            this.BitmapTabPage.Controls.Add(this.label2);
+            this.BitmapTabPage.Controls.Add(this.AllowReorderDescriptionLabel);
             this.BitmapTabPage.Controls.Add(this.MarginDescriptionLabel);
             this.BitmapTabPage.Controls.Add(this.BitmapCountAutoCheck);
             this.BitmapTabPage.Controls.Add(this.BitmapCountLabel);
@@ -1706,13 +1706,13 @@ namespace GameFontMaker
             this.GutterDescriptionLabel.TabIndex = 6;
             this.GutterDescriptionLabel.Text = resources.GetString("GutterDescriptionLabel.Text");
             // 
-            // label2
+            // AllowReorderDescriptionLabel
             // 
-            this.label2.Location = new System.Drawing.Point(117, 131);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(354, 45);
-            this.label2.TabIndex = 6;
-            this.label2.Text = "Usually you want to enable this to allow more optimum packing.  One reason to turn off this feature would be to avoid excessive state changes when using multiple bitmaps. (Depending on your renderer.)";
+            this.AllowReorderDescriptionLabel.Location = new System.Drawing.Point(117, 131);
+            this.AllowReorderDescriptionLabel.Name = "AllowReorderDescriptionLabel";
+            this.AllowReorderDescriptionLabel.Size = new System.Drawing.Size(354, 45);
+            this.AllowReorderDescriptionLabel.TabIndex = 6;
+            this.AllowReorderDescriptionLabel.Text = "Usually you want to enable this to allow more optimum packing.  One reason to turn off this feature would be to avoid excessive state changes when using multiple bitmaps. (Depending on your renderer.)";
             // 
             // MarginDescriptionLabel
             // 
@@ -1787,7 +1787,7 @@ namespace GameFontMaker
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(492, 637);
-            this.Controls.Add(this.splitContainer1);
+            this.Controls.Add(this.MainSplitContainer);
             this.MinimumSize = new System.Drawing.Size(500, 500);
             this.Name = "GameFontMakerForm";
             this.Text = "Bitmap Font Generator";
@@ -1804,9 +1804,9 @@ namespace GameFontMaker
             ((System.ComponentModel.ISupportInitialize)(this.BitmapSizeYUpDown)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.BitmapSizeXUpDown)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.BitmapCountUpDown)).EndInit();
-            this.splitContainer1.Panel1.ResumeLayout(false);
-            this.splitContainer1.Panel2.ResumeLayout(false);
-            this.splitContainer1.ResumeLayout(false);
+            this.MainSplitContainer.Panel1.ResumeLayout(false);
+            this.MainSplitContainer.Panel2.ResumeLayout(false);
+            this.MainSplitContainer.ResumeLayout(false);
             this.SettingsGroupBox.ResumeLayout(false);
             this.SettingsTabControl.ResumeLayout(false);
             this.AppearanceTabPage.ResumeLayout(false);

@@ -9,14 +9,14 @@ namespace GameFontMaker
 		public System.Windows.Forms.TextBox templateFilenameTextBox;
 		private System.Windows.Forms.Button templateFilenameBrowseButton;
 		private System.Windows.Forms.GroupBox templateFileGroupBox;
-		private System.Windows.Forms.GroupBox groupBox1;
+		private System.Windows.Forms.GroupBox outputFileGroupBox;
 		public System.Windows.Forms.TextBox outputFilenameTextBox;
 		private System.Windows.Forms.Button outputFilenameBrowseButton;
 		private System.Windows.Forms.Button saveButton;
 		private System.Windows.Forms.Button closeButton;
 		private System.ComponentModel.Container components = null;
 
-		private System.Windows.Forms.GroupBox groupBox2;
+		private System.Windows.Forms.GroupBox outputModeGroupBox;
 		public System.Windows.Forms.RadioButton BinaryRadio;
 		public System.Windows.Forms.RadioButton TextRadio;
 
@@ -53,17 +53,17 @@ namespace GameFontMaker
 			this.templateFilenameTextBox = new System.Windows.Forms.TextBox();
 			this.templateFilenameBrowseButton = new System.Windows.Forms.Button();
 			this.templateFileGroupBox = new System.Windows.Forms.GroupBox();
-			this.groupBox1 = new System.Windows.Forms.GroupBox();
+			this.outputFileGroupBox = new System.Windows.Forms.GroupBox();
 			this.outputFilenameTextBox = new System.Windows.Forms.TextBox();
 			this.outputFilenameBrowseButton = new System.Windows.Forms.Button();
 			this.saveButton = new System.Windows.Forms.Button();
 			this.closeButton = new System.Windows.Forms.Button();
-			this.groupBox2 = new System.Windows.Forms.GroupBox();
+			this.outputModeGroupBox = new System.Windows.Forms.GroupBox();
 			this.TextRadio = new System.Windows.Forms.RadioButton();
 			this.BinaryRadio = new System.Windows.Forms.RadioButton();
 			this.templateFileGroupBox.SuspendLayout();
-			this.groupBox1.SuspendLayout();
-			this.groupBox2.SuspendLayout();
+			this.outputFileGroupBox.SuspendLayout();
+			this.outputModeGroupBox.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// templateFilenameTextBox
@@ -97,17 +97,17 @@ namespace GameFontMaker
 			this.templateFileGroupBox.TabStop = false;
 			this.templateFileGroupBox.Text = "Template file (input)";
 			// 
-			// groupBox1
+			// outputFileGroupBox
 			// 
-			this.groupBox1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-			this.groupBox1.Controls.Add(this.outputFilenameTextBox);
-			this.groupBox1.Controls.Add(this.outputFilenameBrowseButton);
-			this.groupBox1.Location = new System.Drawing.Point(12, 123);
-			this.groupBox1.Name = "groupBox1";
-			this.groupBox1.Size = new System.Drawing.Size(617, 53);
-			this.groupBox1.TabIndex = 2;
-			this.groupBox1.TabStop = false;
-			this.groupBox1.Text = "Output file";
+			this.outputFileGroupBox.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+			this.outputFileGroupBox.Controls.Add(this.outputFilenameTextBox);
+			this.outputFileGroupBox.Controls.Add(this.outputFilenameBrowseButton);
+			this.outputFileGroupBox.Location = new System.Drawing.Point(12, 123);
+			this.outputFileGroupBox.Name = "outputFileGroupBox";
+			this.outputFileGroupBox.Size = new System.Drawing.Size(617, 53);
+			this.outputFileGroupBox.TabIndex = 2;
+			this.outputFileGroupBox.TabStop = false;
+			this.outputFileGroupBox.Text = "Output file";
 			// 
 			// outputFilenameTextBox
 			// 
@@ -150,17 +150,17 @@ namespace GameFontMaker
 			this.closeButton.UseVisualStyleBackColor = true;
 			this.closeButton.Click += new System.EventHandler(this.closeButton_Click);
 			// 
-			// groupBox2
+			// outputModeGroupBox
 			// 
-			this.groupBox2.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-			this.groupBox2.Controls.Add(this.BinaryRadio);
-			this.groupBox2.Controls.Add(this.TextRadio);
-			this.groupBox2.Location = new System.Drawing.Point(12, 12);
-			this.groupBox2.Name = "groupBox2";
-			this.groupBox2.Size = new System.Drawing.Size(617, 46);
-			this.groupBox2.TabIndex = 0;
-			this.groupBox2.TabStop = false;
-			this.groupBox2.Text = "Output mode";
+			this.outputModeGroupBox.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+			this.outputModeGroupBox.Controls.Add(this.BinaryRadio);
+			this.outputModeGroupBox.Controls.Add(this.TextRadio);
+			this.outputModeGroupBox.Location = new System.Drawing.Point(12, 12);
+			this.outputModeGroupBox.Name = "outputModeGroupBox";
+			this.outputModeGroupBox.Size = new System.Drawing.Size(617, 46);
+			this.outputModeGroupBox.TabIndex = 0;
+			this.outputModeGroupBox.TabStop = false;
+			this.outputModeGroupBox.Text = "Output mode";
 			// 
 			// TextRadio
 			// 
@@ -190,8 +190,8 @@ namespace GameFontMaker
 			this.ClientSize = new System.Drawing.Size(641, 217);
 			this.Controls.Add(this.closeButton);
 			this.Controls.Add(this.saveButton);
-			this.Controls.Add(this.groupBox1);
-			this.Controls.Add(this.groupBox2);
+			this.Controls.Add(this.outputFileGroupBox);
+			this.Controls.Add(this.outputModeGroupBox);
 			this.Controls.Add(this.templateFileGroupBox);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
@@ -201,36 +201,35 @@ namespace GameFontMaker
 			this.Text = "Save data file";
 			this.templateFileGroupBox.ResumeLayout(false);
 			this.templateFileGroupBox.PerformLayout();
-			this.groupBox1.ResumeLayout(false);
-			this.groupBox1.PerformLayout();
-			this.groupBox2.ResumeLayout(false);
-			this.groupBox2.PerformLayout();
+			this.outputFileGroupBox.ResumeLayout(false);
+			this.outputFileGroupBox.PerformLayout();
+			this.outputModeGroupBox.ResumeLayout(false);
+			this.outputModeGroupBox.PerformLayout();
 			this.ResumeLayout(false);
 
 		}
 
 		private void templateFilenameBrowseButton_Click(object sender, EventArgs e)
 		{
-			System.Windows.Forms.OpenFileDialog openFileDialog1 = null;
-			openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
-			openFileDialog1.Filter = "Text templates (*.text_font_template;*.binary_font_template)|*.text_font_template;*.binary_font_template|All files (*.*)|*.*";
-			openFileDialog1.RestoreDirectory = true;
+			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+			openFileDialog.Filter = "Text templates (*.text_font_template;*.binary_font_template)|*.text_font_template;*.binary_font_template|All files (*.*)|*.*";
+			openFileDialog.RestoreDirectory = true;
 			// An empty or malformed path makes GetDirectoryName throw, and the dialog then opens
 			// with its default directory.
-			try { openFileDialog1.InitialDirectory = Path.GetDirectoryName(templateFilenameTextBox.Text); }
+			try { openFileDialog.InitialDirectory = Path.GetDirectoryName(templateFilenameTextBox.Text); }
 			catch (Exception) { }
-			try { openFileDialog1.FileName = templateFilenameTextBox.Text; }
+			try { openFileDialog.FileName = templateFilenameTextBox.Text; }
 			catch (Exception) { }
-			if (openFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				templateFilenameTextBox.Text = openFileDialog1.FileName;
+				templateFilenameTextBox.Text = openFileDialog.FileName;
 				// Picks the output mode from the template's extension. A name matching neither
 				// leaves the current radio choice unchanged.
-				if (openFileDialog1.FileName.IndexOf(".text_font_template") >= 0)
+				if (openFileDialog.FileName.IndexOf(".text_font_template") >= 0)
 				{
 					TextRadio.Checked = true;
 				}
-				else if (openFileDialog1.FileName.IndexOf(".binary_font_template") >= 0)
+				else if (openFileDialog.FileName.IndexOf(".binary_font_template") >= 0)
 				{
 					BinaryRadio.Checked = true;
 				}
@@ -239,14 +238,13 @@ namespace GameFontMaker
 
 		private void outputFilenameBrowseButton_Click(object sender, EventArgs e)
 		{
-			System.Windows.Forms.SaveFileDialog saveFileDialog1 = null;
-			saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
-			saveFileDialog1.Filter = "All files (*.*)|*.*";
-			saveFileDialog1.RestoreDirectory = true;
-			saveFileDialog1.FileName = outputFilenameTextBox.Text;
-			if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+			saveFileDialog.Filter = "All files (*.*)|*.*";
+			saveFileDialog.RestoreDirectory = true;
+			saveFileDialog.FileName = outputFilenameTextBox.Text;
+			if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				outputFilenameTextBox.Text = saveFileDialog1.FileName;
+				outputFilenameTextBox.Text = saveFileDialog.FileName;
 			}
 		}
 
@@ -254,10 +252,9 @@ namespace GameFontMaker
 		{
 			unsafe
 			{
-				string ErrorString = null;
 				// Returns null on success and an error message otherwise, so a null result is the
 				// only signal that the file was written.
-				ErrorString = Module1.WriteOutputFile(Data, templateFilenameTextBox.Text, outputFilenameTextBox.Text, BinaryRadio.Checked);
+				string ErrorString = Module1.WriteOutputFile(Data, templateFilenameTextBox.Text, outputFilenameTextBox.Text, BinaryRadio.Checked);
 
 				if (ErrorString != null)
 				{
