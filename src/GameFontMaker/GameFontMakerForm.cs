@@ -252,9 +252,7 @@ namespace GameFontMaker
 
         private void SaveBitmapsButton_Click(object sender, EventArgs e)
         {
-            SaveFileDialog saveFileDialog = null;
-
-            saveFileDialog = new SaveFileDialog();
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
 
             saveFileDialog.Filter           = "Bitmap|*.bmp";
             saveFileDialog.DefaultExt       = "bmp";
@@ -290,7 +288,7 @@ namespace GameFontMaker
                 {
                     // The tint is applied to a new Bitmap built from the cached image, so the
                     // cached output and the preview stay untinted.
-                    Bitmap bmp = new Bitmap((Image) CachedOutput.Bitmaps[iBitmap]);
+                    Bitmap bmp = new Bitmap(CachedOutput.Bitmaps[iBitmap]);
 
                     for (INT iy = 0; iy < bmp.Height; ++ iy)
                     {
@@ -341,11 +339,9 @@ namespace GameFontMaker
         {
             // The last template, output name and text/binary mode are pushed into the dialog and
             // read back afterwards, so they carry over between uses.
-            OutputDataFileForm OutputDataFileForm = null;
-
             CacheOutput();
 
-            OutputDataFileForm = new OutputDataFileForm(CachedOutput);
+            OutputDataFileForm OutputDataFileForm = new OutputDataFileForm(CachedOutput);
 
             if (bBinaryMode) OutputDataFileForm. BinaryRadio. Checked = true;
             else OutputDataFileForm. TextRadio. Checked = true;
@@ -469,9 +465,7 @@ namespace GameFontMaker
 
         private Font GetSelectedFont()
         {
-            FontFamily ff = null;
-
-            ff = GetSelectedFontFamily();
+            FontFamily ff = GetSelectedFontFamily();
 
             // Callers catch this exception and fall back to BasicPreviewErrorFont.
             if (null == ff)
@@ -623,7 +617,6 @@ namespace GameFontMaker
 
         void UpdateBasicPreview()
         {
-            Exception e = null;
             Font oldFont = PreviewTextLabel.Font;
 
             ++ WritingControls;
@@ -636,9 +629,8 @@ namespace GameFontMaker
                 }
                 catch (Exception ex)
                 {
-                    e = ex;
                     PreviewTextLabel.Font = BasicPreviewErrorFont;
-                    PreviewTextLabel.Text = "ERROR: " + e.Message;
+                    PreviewTextLabel.Text = "ERROR: " + ex.Message;
                 }
                 // The font it replaces is disposed, but for the error font, which is kept.
                 if (oldFont != BasicPreviewErrorFont) oldFont.Dispose();
@@ -706,7 +698,7 @@ namespace GameFontMaker
             if (index < 0 || index >= CachedOutput.Bitmaps.Count)
                 return;
 
-            Image image = (Image) CachedOutput.Bitmaps[index];
+            Image image = CachedOutput.Bitmaps[index];
 
             e.Graphics.DrawImage(image, 0, 0, (int)((double)(int)BitmapSizeXUpDown.Value * (float)BitmapPreviewZoomUpDown.Value / 100), (int)((double)(int)BitmapSizeYUpDown.Value * (float)BitmapPreviewZoomUpDown.Value / 100));
         }
