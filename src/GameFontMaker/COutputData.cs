@@ -53,7 +53,7 @@ namespace GameFontMaker
 
         public void Dispose()
         {
-            unsafe { Dispose(true); }
+            Dispose(true);
             System.GC.SuppressFinalize(this);
         }
 
@@ -280,7 +280,7 @@ namespace GameFontMaker
         public unsafe SCharInfo* CharInfo(int CharIndex)
         {
             // Does no bounds check, so the index must lie between FirstChar and LastChar.
-            return ((SCharInfo*)(CharInfoList + (CharIndex - FirstChar)));
+            return CharInfoList + (CharIndex - FirstChar);
         }
     }
 }
