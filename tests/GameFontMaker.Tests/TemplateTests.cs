@@ -14,7 +14,7 @@ using Xunit;
 public class TemplateTests
 {
     readonly COutputData atlas = new COutputData();
-    readonly string dir = JobTests.NewFolder();
+    readonly string dir = WindowTests.NewFolder();
 
     public TemplateTests()
     {

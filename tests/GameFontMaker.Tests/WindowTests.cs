@@ -8,9 +8,9 @@ using Xunit;
 using static FormDriver;
 
 /// <summary>
-/// One test for each job of the program, through its windows as they join its parts.
+/// One test for each thing the program does, through its windows as they join its parts.
 /// </summary>
-public class JobTests
+public class WindowTests
 {
     [Fact]
     public void BasicPreviewFollowsFontSizeAndBold()
