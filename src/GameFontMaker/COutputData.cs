@@ -277,10 +277,10 @@ namespace GameFontMaker
         }
 
         // Zero-based from the beginning of bitmap list - already accounts for FirstChar
-        public unsafe SCharInfo* CharInfo(int CharIndex)
+        public unsafe SCharInfo* CharInfo(int CharCode)
         {
-            // Does no bounds check, so the index must lie between FirstChar and LastChar.
-            return CharInfoList + (CharIndex - FirstChar);
+            // Does no bounds check, so the code must lie between FirstChar and LastChar.
+            return CharInfoList + (CharCode - FirstChar);
         }
     }
 }
