@@ -643,11 +643,11 @@ internal partial class Module1
 	{
 		int length = args[0].StringVal.Length;
 		Expr expr = new ByteStreamExpr(length, null, false);
-		int num = 0;
-		while (num < length)
+		int i = 0;
+		while (i < length)
 		{
-			expr.ByteData[num] = (byte)args[0].StringVal[num];
-			num++;
+			expr.ByteData[i] = (byte)args[0].StringVal[i];
+			i++;
 		}
 		return expr;
 	}
@@ -667,16 +667,16 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplMin(TemplateProcessor* pProc, List<Expr> args)
 	{
-		double b;
+		double min;
 		if (args[0].DoubleVal < args[1].DoubleVal)
 		{
-			b = args[0].DoubleVal;
+			min = args[0].DoubleVal;
 		}
 		else
 		{
-			b = args[1].DoubleVal;
+			min = args[1].DoubleVal;
 		}
-		return new Expr(b);
+		return new Expr(min);
 	}
 
 	/// <summary>
@@ -684,16 +684,16 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Expr TmplMax(TemplateProcessor* pProc, List<Expr> args)
 	{
-		double b;
+		double max;
 		if (args[0].DoubleVal > args[1].DoubleVal)
 		{
-			b = args[0].DoubleVal;
+			max = args[0].DoubleVal;
 		}
 		else
 		{
-			b = args[1].DoubleVal;
+			max = args[1].DoubleVal;
 		}
-		return new Expr(b);
+		return new Expr(max);
 	}
 
 	internal unsafe static Expr TmplStringLength(TemplateProcessor* pProc, List<Expr> args)
